@@ -83,11 +83,11 @@ public class GameUIButton : SingletonMono<GameUIButton>
     private GameObject GameObjectTextBullhornTime;
 
     [SerializeField]
-    private GameObject ZooPlaceGroup;
+    public GameObject ZooPlaceGroup;
     [SerializeField]
-    private GameObject AnimalStateGroup;
+    public GameObject AnimalStateGroup;
     [SerializeField]
-    private GameObject AnimalCountGroup;
+    public GameObject AnimalCountGroup;
 
     [SerializeField]
     private NoobSystem NoobSystem;

@@ -73,3 +73,13 @@ public class LocalizationTable : SingletonTable<LocalizationTable, LocalizationD
     }
 
 }
+
+public class LocalizationData
+{
+    public int ID;
+    public string EN;
+    public string ZH_TW;
+    public string ZH_CH;
+    public string JP;
+    public string RU;
+}

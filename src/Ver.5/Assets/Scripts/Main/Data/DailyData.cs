@@ -48,3 +48,12 @@ public class DailyTable : SingletonTable<DailyTable, DailyData>
     }
 
 }
+
+public class DailyData
+{
+    public int ID;
+    public int Name;
+    public int Day;
+    public byte GiftType;
+    public int Count;
+}

@@ -55,3 +55,13 @@ public class QuestTable : SingletonTable<QuestTable, QuestData>
     }
 
 }
+
+public class QuestData
+{
+    public int ID;
+    public int Content;
+    public byte Type;
+    public int Count;
+    public int Exp;
+    public int Daimond;
+}

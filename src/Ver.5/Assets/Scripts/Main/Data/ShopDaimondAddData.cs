@@ -48,3 +48,12 @@ public class ShopDaimondAddTable : SingletonTable<ShopDaimondAddTable, ShopDaimo
     }
 
 }
+
+public class ShopDaimondAddData
+{
+    public int ID;
+    public string Key;
+    public int Name;
+    public int Info;
+    public string Icon;
+}

@@ -54,3 +54,13 @@ public class ShopDaimondTable : SingletonTable<ShopDaimondTable, ShopDaimondData
     }
 
 }
+
+public class ShopDaimondData
+{
+    public int ID;
+    public int Name;
+    public int Info;
+    public string Icon;
+    public byte FeatureType;
+    public int BaseCostDaimond;
+}

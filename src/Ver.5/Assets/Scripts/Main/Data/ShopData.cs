@@ -61,3 +61,14 @@ public class ShopTable : SingletonTable<ShopTable, ShopData>
     }
 
 }
+
+public class ShopData
+{
+    public int ID;
+    public int Name;
+    public int Info;
+    public string Icon;
+    public byte FeatureType;
+    public int ZooPlace;
+    public string BaseCostMoney;
+}

@@ -60,3 +60,14 @@ public class ShopSeedTable : SingletonTable<ShopSeedTable, ShopSeedData>
     }
 
 }
+
+public class ShopSeedData
+{
+    public int ID;
+    public int Name;
+    public int Info;
+    public string Icon;
+    public byte FeatureType;
+    public int ZooPlace;
+    public string BaseCostSeed;
+}

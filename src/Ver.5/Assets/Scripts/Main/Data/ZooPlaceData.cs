@@ -8,3 +8,9 @@ public class ZooPlaceTable : SingletonTable<ZooPlaceTable, ZooPlaceData>
     }
 
 }
+
+public class ZooPlaceData
+{
+    public int ID;
+    public string Cost;
+}

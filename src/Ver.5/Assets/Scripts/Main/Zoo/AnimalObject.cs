@@ -192,3 +192,17 @@ public class AnimalTable : SingletonTable<AnimalTable, AnimalData>
         return TableData[id].UpgradeRateDenominator;
     }
 }
+
+public class AnimalData
+{
+    public int ID;
+    public int Name;
+    public string PrefabName;
+    public string IconName;
+    public int ZooPlace;
+    public string Earn;
+    public float CD;
+    public string Cost;
+    public string UpgradeRateNumerator;
+    public string UpgradeRateDenominator;
+}

@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class SingletonMono<T> : MonoBehaviour where T : MonoBehaviour
+{
+    private static T instance;
+
+    public static T Instance
+    {
+        get
+        {
+            if (instance == null)
+            {
+                instance = FindObjectOfType<T>();
+            }
+            return instance;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BigNumber
+{
+    public interface IIntegerBigNumber : IBigNumber
+    {
+        IBigNumber IMod(IBigNumber second);
+    }
+}
