@@ -4,12 +4,6 @@ using UnityEngine.UI;
 public class QuestElement : MonoBehaviour
 {
     [SerializeField]
-    private GameObject GameObjectQuestGroup;
-
-    [SerializeField]
-    private GameObject GameObjectTimeGroup;
-
-    [SerializeField]
     private Text TextContent;
 
     [SerializeField]
@@ -46,13 +40,14 @@ public class QuestElement : MonoBehaviour
             return;
         }
 
-        if (IsWaitNextQuest())
+        bool isWait = IsWaitNextQuest();
+        if (isWait)
         {
             TextTime.text = GameStringSystem.TimeString(WaitSeconds());
         }
 
         // 等待時間到 換回任務內容
-        if (IsWaitNextQuest() != GameObjectTimeGroup.activeSelf)
+        if (isWait != TextTime.gameObject.activeSelf)
         {
             ReShowElement();
         }
@@ -66,17 +61,20 @@ public class QuestElement : MonoBehaviour
 
     public void ReShowElement()
     {
-        if (IsWaitNextQuest())
+        // 等待下一個任務 時 只顯示倒數
+        bool isWait = IsWaitNextQuest();
+        TextContent.gameObject.SetActive(!isWait);
+        TextProgress.gameObject.SetActive(!isWait);
+        SliderProgress.gameObject.SetActive(!isWait);
+        TextExp.gameObject.SetActive(!isWait);
+        TextDaimond.gameObject.SetActive(!isWait);
+        TextTime.gameObject.SetActive(isWait);
+        if (isWait)
         {
-            GameObjectQuestGroup.SetActive(false);
-            GameObjectTimeGroup.SetActive(true);
             GameObjectButtonGet.SetActive(false);
             TextTime.text = GameStringSystem.TimeString(WaitSeconds());
             return;
         }
-
-        GameObjectQuestGroup.SetActive(true);
-        GameObjectTimeGroup.SetActive(false);
 
         int count = SingletonTable<QuestTable, QuestData>.Instance.Count(QuestObject.ID);
         string animalName = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<AnimalTable, AnimalData>.Instance.Name(QuestObject.AnimalID));
