@@ -90,5 +90,17 @@ public class UIPageManager : SingletonMono<UIPageManager>
         {
             SingletonMono<PopupPageRate>.Instance.PublicClick();
         }
+        if (SingletonMono<PopupPageSeed>.Instance.IsOpen)
+        {
+            SingletonMono<PopupPageSeed>.Instance.PublicClick();
+        }
+        if (SingletonMono<PopupPageWildRelease>.Instance.IsOpen)
+        {
+            SingletonMono<PopupPageWildRelease>.Instance.PublicClick();
+        }
+        if (SingletonMono<PopupPageWildReleaseBack>.Instance.IsOpen)
+        {
+            SingletonMono<PopupPageWildReleaseBack>.Instance.PublicClick();
+        }
     }
 }
