@@ -218,10 +218,14 @@ public class QuestPage : UIPage<QuestPage> {
     /// </summary>
     /// <param name="id"></param>
     public void AddAnimalCount(int id) {
-        if (Singleton<PlayerDataSystem>.Instance.QuestObject1.AnimalID != id && Singleton<PlayerDataSystem>.Instance.QuestObject2.AnimalID != id && Singleton<PlayerDataSystem>.Instance.QuestObject3.AnimalID != id) {
+        if (!IsAnimalCountQuest(Singleton<PlayerDataSystem>.Instance.QuestObject1, id) && !IsAnimalCountQuest(Singleton<PlayerDataSystem>.Instance.QuestObject2, id) && !IsAnimalCountQuest(Singleton<PlayerDataSystem>.Instance.QuestObject3, id)) {
             return;
         }
         AddProgress((byte)QuestType.Animal_Count);
+    }
+
+    bool IsAnimalCountQuest(QuestObject questObject, int id) {
+        return questObject.AnimalID == id && SingletonTable<QuestTable, QuestData>.Instance.Type(questObject.ID) == (byte)QuestType.Animal_Count;
     }
 
     /// <summary>
