@@ -846,6 +846,7 @@ public class GameUIButton : SingletonMono<GameUIButton>
 
     private IEnumerator MonkeyEvent()
     {
+        IsDoingMonkey = true;
         AnimatorMonkeyMain.Play("Run");
         AnimatorMonkeySup.Play("monkey_run");
 
@@ -872,6 +873,7 @@ public class GameUIButton : SingletonMono<GameUIButton>
 
             ZooGroup.Instance.IsRunSpeedDouble = false;
             ZooGroup.Instance.AnimalAnimatorSpeed(1f);
+            IsDoingMonkey = false;
 
             CanvasMainUI.enabled = true;
             CanvasInfo.enabled = true;
