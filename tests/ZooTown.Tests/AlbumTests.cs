@@ -24,7 +24,7 @@ public class AlbumTests
         Assert.True(game.Find("GameUIButton/GameObjectImageHaveBack").activeSelf);
 
         game.Do("click GameUIButton/RectTransformLeftGroup/GameObjectButtonAlbum; click AlbumPage/ButtonBox");
-        Assert.Equal("Open (1)", game.Text(Magazine + "/TextButtonOpen"));
+        Assert.Equal("Open (1)", game.Text(Magazine + "/GameObjectButtonOpen/TextButtonOpen"));
         game.Do("click " + Magazine + "/GameObjectButtonOpen; wait 1; click PopupPagePuzzle/ImageFadeWhite");
         Assert.True(PopupPagePuzzle.Instance.IsOpen);
         game.Do("wait 1.5; click PopupPagePuzzle/ImageFadeWhite");
