@@ -124,11 +124,7 @@ public class ShopDaimondElement : MonoBehaviour
     /// </summary>
     private void SeedNowDo()
     {
-        StdBigNumber seedBack = Singleton<PlayerDataSystem>.Instance.TotalAwardMoney / 300000000 + 11;
-        if (seedBack == 0)
-        {
-            seedBack = 1;
-        }
+        StdBigNumber seedBack = Singleton<PlayerDataSystem>.Instance.WildReleaseSeed();
         PlayerPrefsManager.SeedBack = seedBack;
         SingletonMono<GameMainSystem>.Instance.Seed += seedBack;
         SingletonMono<PopupPageGetSeedNow>.Instance.ShowGetSeed();

@@ -43,12 +43,7 @@ public class PopupPageWildRelease : SingletonMono<PopupPageWildRelease>
 
         PopupAfterClickWildReleaseEvent = popupAfterClickWildRelease;
 
-        // 現在 放生 可得的種子 (與 GameMainSystem.WildReleaseValueSet 同算法)
-        StdBigNumber seedBack = Singleton<PlayerDataSystem>.Instance.TotalAwardMoney / 300000000 + 11;
-        if (seedBack == 0)
-        {
-            seedBack = 1;
-        }
+        StdBigNumber seedBack = Singleton<PlayerDataSystem>.Instance.WildReleaseSeed();
 
         TextTitle.text = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(2200001);
         TextContent.text = string.Format(SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(2200002), GameStringSystem.BigNameberString(seedBack));

@@ -179,6 +179,19 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
         return (int)(UnbiasedTime.Instance.Now() - CloseTime).TotalSeconds;
     }
 
+    /// <summary>
+    /// 現在 放生 可得的種子 (與 GameMainSystem.WildReleaseValueSet 同算法)
+    /// </summary>
+    public StdBigNumber WildReleaseSeed()
+    {
+        StdBigNumber seedBack = TotalAwardMoney / 300000000 + 11;
+        if (seedBack == 0)
+        {
+            seedBack = 1;
+        }
+        return seedBack;
+    }
+
     public List<int> GetShopMoneyBuyList()
     {
         return ShopMoneyBuyList;
