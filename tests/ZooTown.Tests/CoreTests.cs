@@ -8,14 +8,6 @@ using Xunit;
 // The start, unlocking a place, earning and collecting, add-count mode, big numbers.
 public class CoreTests
 {
-    static bool HasEvent(string name, string parameter = null, string value = null)
-    {
-        lock (FirebaseAnalytics.Events)
-        {
-            return FirebaseAnalytics.Events.Any(e => e.Name == name && (parameter == null || e.Parameters[parameter].ToString() == value));
-        }
-    }
-
     [Fact]
     public void SavedGameComesBackWithItsValues()
     {
@@ -42,10 +34,10 @@ public class CoreTests
     {
         Game game = new Game().PlaceElephant();
         game.Do("away 30");
-        Assert.True(HasEvent("PauseNoobStep", "StepName", "Collect_20_Moeny"));
+        Assert.True(Game.HasEvent("PauseNoobStep", "StepName", "Collect_20_Moeny"));
         Assert.InRange((EngineHost.Now - Game.Data.CloseTime).TotalSeconds, 29.9, 30.1);
         game.Do("quit");
-        Assert.True(HasEvent("QuitNoobStep"));
+        Assert.True(Game.HasEvent("QuitNoobStep"));
         Assert.Contains("\"closeTime\"", File.ReadAllText(Path.Combine(game.DataDirectory, "PlayerData.json")));
     }
 
@@ -62,7 +54,7 @@ public class CoreTests
         game = new Game(game.DataDirectory);
 
         Assert.Equal("16", game.Text("GameMainSystem/TextMoney"));
-        Assert.True(HasEvent("SaveFuckUp", "FileID", "1"));
+        Assert.True(Game.HasEvent("SaveFuckUp", "FileID", "1"));
     }
 
     [Fact]

@@ -11,13 +11,6 @@ public class DailyQuestTests
     const string Quest = "QuestPage/QuestElements";
     const string TakeDailyGift = "click GameUIButton/GameObjectButtonDaily; wait 1; click PopupPageCommon/GameObjectButtonOK; click DailyPage/GameObjectButtonClose";
 
-    static Game ClearedGame()
-    {
-        Game game = new Game().PlaceElephant();
-        Game.Data.NoobStep = NoobStepName.Clear;
-        return game.Restart();
-    }
-
     static double SecondsToNoon()
     {
         DateTime now = EngineHost.Now;
@@ -28,7 +21,7 @@ public class DailyQuestTests
     [Fact]
     public void TheDailyPageGivesTheDaysGiftOnceAndTheNextDaysAfterNoon()
     {
-        Game game = ClearedGame();
+        Game game = Game.Cleared();
         game.Do("click GameUIButton/GameObjectButtonDaily; wait 1");
         Assert.Equal("20", game.Text("GameMainSystem/TextDaimond"));
         Assert.Equal("Diamonds x20", game.Text("PopupPageCommon/TextContent"));
@@ -50,7 +43,7 @@ public class DailyQuestTests
     [Fact]
     public void TheDailyGiftWaitsForTheNextNoonAndForTheEndOfTheTutorial()
     {
-        Game game = ClearedGame();
+        Game game = Game.Cleared();
         if (SecondsToNoon() < 120)
         {
             game.Do("away 300");
@@ -73,7 +66,7 @@ public class DailyQuestTests
     [Fact]
     public void AFinishedQuestIsClaimedAndTheTenthStartsTheRainbow()
     {
-        Game game = ClearedGame();
+        Game game = Game.Cleared();
         Game.Data.QuestFinishTimes = 9;
         for (int i = 0; i < 5; i++)
         {

@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Linq;
+using Firebase.Analytics;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -15,9 +17,9 @@ public class Game
     {
         DataDirectory = dataDirectory ?? Path.Combine(Path.GetTempPath(), "zootown-test-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(DataDirectory);
-        lock (Firebase.Analytics.FirebaseAnalytics.Events)
+        lock (FirebaseAnalytics.Events)
         {
-            Firebase.Analytics.FirebaseAnalytics.Events.Clear();
+            FirebaseAnalytics.Events.Clear();
         }
         ZooTownStart.Boot(DataDirectory, isTestMode);
         UnityEngine.Random.InitState(7);
@@ -31,6 +33,26 @@ public class Game
     public static GameMainSystem Main
     {
         get { return SingletonMono<GameMainSystem>.Instance; }
+    }
+
+    // A player past the tutorial, with the elephant on the first place.
+    public static Game Cleared(Action setUp = null)
+    {
+        Game game = new Game().PlaceElephant();
+        Data.NoobStep = NoobStepName.Clear;
+        if (setUp != null)
+        {
+            setUp();
+        }
+        return game.Restart();
+    }
+
+    public static bool HasEvent(string name, string parameter = null, string value = null)
+    {
+        lock (FirebaseAnalytics.Events)
+        {
+            return FirebaseAnalytics.Events.Any(e => e.Name == name && (parameter == null || e.Parameters[parameter].ToString() == value));
+        }
     }
 
     public string Do(string commands)

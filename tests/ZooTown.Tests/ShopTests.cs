@@ -11,14 +11,6 @@ public class ShopTests
     const string Seed = "ShopPage/RectTransformSeedGroup/ShopSeedElement(Clone)";
     const string Earn = "GameUIButton/AnimalStateGroup/AnimalStateUIGroup(Clone)/TextEarn";
 
-    // A player past the tutorial with the elephant on the first place.
-    static Game Player()
-    {
-        Game game = new Game().PlaceElephant();
-        Game.Data.NoobStep = NoobStepName.Clear;
-        return game.Restart();
-    }
-
     static string[] Names(Game game, string element)
     {
         return Enumerable.Range(0, 20).Select(k => game.Find(element + "[" + k + "]/TextName")).Where(g => g != null)
@@ -28,7 +20,7 @@ public class ShopTests
     [Fact]
     public void TheMoneyShopsAutoEarnLetsTheElephantEarnWithoutTaps()
     {
-        Game game = Player();
+        Game game = Game.Cleared();
         Game.Main.Money = new StdBigNumber("1000");
         game.Do("click GameUIButton/GameObjectButtonShop; click " + Money + "[0]/ButtonBuy; click ShopPage/GameObjectButtonClose; wait 10");
         Assert.Equal("0", game.Text("GameMainSystem/TextMoney"));
@@ -41,7 +33,7 @@ public class ShopTests
     [Fact]
     public void TheDiamondShopsTimeSkipAddsTheSkippedEarningsAndShowsTheClock()
     {
-        Game game = Player();
+        Game game = Game.Cleared();
         Game.Data.AnimalObject[0].AutoEarn = true;
         Game.Main.Daimond = new StdBigNumber("15");
         game.Do("click GameUIButton/GameObjectButtonDiamond");
@@ -63,7 +55,7 @@ public class ShopTests
     [Fact]
     public void TheSeedShopRaisesEarningsAndTheSeedButtonShowsWhatEachSeedAdds()
     {
-        Game game = Player();
+        Game game = Game.Cleared();
         Game.Main.Seed = new StdBigNumber("10");
         game.Do("click GameUIButton/GameObjectButtonSeed");
         Assert.Equal("Seeds: 10\nEach adds 2% to all earnings", game.Text("PopupPageSeed/TextContent"));
@@ -79,7 +71,7 @@ public class ShopTests
     [Fact]
     public void TheMoneyTabListsWhatIsNotBoughtForPlacesThatHoldAnAnimal()
     {
-        Game game = Player();
+        Game game = Game.Cleared();
         Game.Main.Money = new StdBigNumber("5000");
         game.Do("click GameUIButton/GameObjectButtonShop");
         string[] names = Names(game, Money);
@@ -96,7 +88,7 @@ public class ShopTests
     [Fact]
     public void TheSeedShopAsksBeforeSpendingOverHalfTheSeeds()
     {
-        Game game = Player();
+        Game game = Game.Cleared();
         Game.Main.Seed = new StdBigNumber("10");
         game.Do("click GameUIButton/GameObjectButtonShop; click ShopPage/ButtonSeed; click " + Seed + "[1]/ButtonBuy");
         Assert.True(PopupPageYesNo.Instance.IsOpen);
@@ -116,7 +108,7 @@ public class ShopTests
     [Fact]
     public void APurchaseIsRefusedForWantOfMoneyOrDiamonds()
     {
-        Game game = Player();
+        Game game = Game.Cleared();
         Game.Main.Money = new StdBigNumber("999");
         Game.Main.Daimond = new StdBigNumber("9");
         game.Do("click GameUIButton/GameObjectButtonShop; click " + Money + "[0]/ButtonBuy");

@@ -11,23 +11,6 @@ using Xunit;
 // Bullhorn, monkey, offline earnings, options, rate, tree and leaf, share, test mode, analytics, the cursor trail.
 public class SmallJobsTests
 {
-    static bool HasEvent(string name, string parameter = null, string value = null)
-    {
-        lock (FirebaseAnalytics.Events)
-        {
-            return FirebaseAnalytics.Events.Any(e => e.Name == name && (parameter == null || e.Parameters[parameter].ToString() == value));
-        }
-    }
-
-    // A player past the tutorial, with the elephant on the first place.
-    static Game Cleared(Action setUp = null)
-    {
-        Game game = new Game().PlaceElephant();
-        Game.Data.NoobStep = NoobStepName.Clear;
-        setUp?.Invoke();
-        return game.Restart();
-    }
-
     static AudioSource Audio(string name)
     {
         return EngineHost.FindPath("MusicManager/AudioSource" + name).GetComponent<AudioSource>();
@@ -41,13 +24,13 @@ public class SmallJobsTests
     [Fact]
     public void BullhornDoublesEarningsForFourHoursAfterAnAd()
     {
-        Game game = Cleared(() => Game.Data.QuestObject3 = new QuestObject(1000005, 3));
+        Game game = Game.Cleared(() => Game.Data.QuestObject3 = new QuestObject(1000005, 3));
         game.Do("click GameUIButton/GameObjectButtonBullhorn");
         Assert.True(PopupPageBullhorn.Instance.IsOpen);
         game.Do("click PopupPageBullhorn/GameObjectButtonYes; wait 0.5");
         Assert.Equal("3h 59m 59s", game.Text("GameMainSystem/TextBullhornTime"));
         Assert.Equal("Celebrate", Audio("BGM").clip.name);
-        Assert.True(Game.Data.QuestObject3.Now == 1 && HasEvent("UseBulhorn"));
+        Assert.True(Game.Data.QuestObject3.Now == 1 && Game.HasEvent("UseBulhorn"));
         game.Do("tap ZooGroup/Elephant(Clone); wait 2");
         StdBigNumber money = Game.Main.Money;
         game.Do("tap ZooGroup/Elephant(Clone)");
@@ -60,10 +43,10 @@ public class SmallJobsTests
     [Fact]
     public void MonkeyRunsTwentySecondsOfDoubleEarningAndComesBackLater()
     {
-        Game game = Cleared();
+        Game game = Game.Cleared();
         game.Do("click GameUIButton/GameObjectButtonMonkey; click PopupPageMonkey/GameObjectButtonYes; wait 2");
         Assert.Equal("Monkey rush!\n18s", game.Text("GameUIButton/TextMonkeyTime"));
-        Assert.True(HasEvent("UseMonkey"));
+        Assert.True(Game.HasEvent("UseMonkey"));
         StdBigNumber money = Game.Main.Money;
         game.Do("tap ZooGroup/Elephant(Clone)");
         Assert.Equal(money + 10, Game.Main.Money);
@@ -84,7 +67,7 @@ public class SmallJobsTests
     [Fact]
     public void OfflineEarningsWaitInAPopupThatAnAdDoubles()
     {
-        Game game = Cleared(() => Game.Data.AnimalObject[0].AutoEarn = true);
+        Game game = Game.Cleared(() => Game.Data.AnimalObject[0].AutoEarn = true);
         game.Do("wait 1");
         StdBigNumber before = Earn(0);
         game.Do("away 600; wait 0.5");
@@ -101,7 +84,7 @@ public class SmallJobsTests
     [Fact]
     public void OfflineEarningsCountOnlyAutoEarningAnimalsAndThePopupWaitsTwoMinutes()
     {
-        Game game = Cleared(() =>
+        Game game = Game.Cleared(() =>
         {
             Game.Data.AnimalObject[0].AutoEarn = true;
             Game.Data.AnimalObject[1] = new AnimalObject(1000002) { NowSaveEarn = "40" };
@@ -125,7 +108,7 @@ public class SmallJobsTests
     [Fact]
     public void AnAdThatFailsOpensTheWarningAndGivesNothing()
     {
-        Game game = Cleared(() => Game.Data.AnimalObject[0].AutoEarn = true);
+        Game game = Game.Cleared(() => Game.Data.AnimalObject[0].AutoEarn = true);
         HZIncentivizedAd.SimulateFailure = true;
         try
         {
@@ -180,7 +163,7 @@ public class SmallJobsTests
     [Fact]
     public void RatePopupAfterEveryThirdLevelOpensTheStoreOnYes()
     {
-        Game game = Cleared();
+        Game game = Game.Cleared();
         void LevelUpTo(uint level)
         {
             Game.Main.Level = level - 1;
@@ -207,7 +190,7 @@ public class SmallJobsTests
     [Fact]
     public void TreeAndLeafSwayOnATapAndCountForTheirQuests()
     {
-        Game game = Cleared();
+        Game game = Game.Cleared();
         game.Do("click GameUIButton/GameObjectBigTree; wait 0.3; click GameUIButton/GameObjectBigTree");
         Assert.Equal(1, Game.Data.QuestObject1.Now);
         Assert.Equal(Vector3.one * 1.1f, game.Find("GameUIButton/RectTransformBigTree3").transform.localScale);
@@ -224,7 +207,7 @@ public class SmallJobsTests
     [Fact]
     public void ShareSendsAScreenshotOnceTheNinthPlaceIsOpen()
     {
-        Game game = Cleared();
+        Game game = Game.Cleared();
         int shares = NativeShare.ShareCount;
         Assert.Equal("not active: GameUIButton/GameObjectButtonShare", game.Do("click GameUIButton/GameObjectButtonShare").Trim());
 
@@ -253,14 +236,14 @@ public class SmallJobsTests
     {
         Game game = new Game().PlaceElephant();
         Assert.True(SpinWait.SpinUntil(() => { lock (FirebaseAnalytics.Events) return FirebaseAnalytics.UserProperties.ContainsKey("DevicesID"); }, 1000));
-        Assert.True(HasEvent("NoobStep", "StepName", "Select_1st"));
-        Assert.True(HasEvent("NoobStep", "StepID", "2"));
+        Assert.True(Game.HasEvent("NoobStep", "StepName", "Select_1st"));
+        Assert.True(Game.HasEvent("NoobStep", "StepID", "2"));
 
         Game.Data.NoobStep = NoobStepName.Clear;
         Game.Main.Daimond = 25;
         game = game.Restart();
         game.Do("click GameUIButton/RectTransformLeftGroup/GameObjectButtonAlbum; click AlbumPage/ShopDaimondElement2/ButtonBuy");
-        Assert.True(HasEvent("DaimondCost", "ShopTyps", "Magazine"));
+        Assert.True(Game.HasEvent("DaimondCost", "ShopTyps", "Magazine"));
         Assert.Equal("5", game.Text("GameMainSystem/TextDaimond"));
     }
 
