@@ -24,28 +24,12 @@ namespace UnityEngine
         Impulse = 1
     }
 
+    // No simulation: forces and torques are taken and forgotten.
     public class Rigidbody2D : Component
     {
-        [SerializeField] private float m_Mass = 1f;
-        private Vector2 m_Velocity;
-        private float m_AngularVelocity;
+        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) { }
 
-        public float mass { get { return m_Mass; } set { m_Mass = value; } }
-        public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
-        public float angularVelocity { get { return m_AngularVelocity; } set { m_AngularVelocity = value; } }
-
-        // No simulation: a force only changes the kept velocity.
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
-        {
-            float scale = (mode == ForceMode2D.Impulse ? 1f : Time.deltaTime) / (m_Mass > 0f ? m_Mass : 1f);
-            m_Velocity += force * scale;
-        }
-
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force)
-        {
-            float scale = (mode == ForceMode2D.Impulse ? 1f : Time.deltaTime) / (m_Mass > 0f ? m_Mass : 1f);
-            m_AngularVelocity += torque * scale;
-        }
+        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) { }
     }
 
     public class ParticleSystem : Component
@@ -72,13 +56,11 @@ namespace UnityEngine
         [SerializeField] private AudioClip m_Clip;
         [SerializeField] private bool m_Loop;
         [SerializeField] private bool m_Mute;
-        [SerializeField] private float m_Volume = 1f;
         private bool playing;
 
         public AudioClip clip { get { return m_Clip; } set { m_Clip = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public bool mute { get { return m_Mute; } set { m_Mute = value; } }
-        public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
         public bool isPlaying { get { return playing; } }
 
         public void Play()

@@ -85,12 +85,6 @@ namespace DG.Tweening
             tweens.Add(tween);
         }
 
-        public static void KillAll()
-        {
-            foreach (Tween t in tweens) t.killed = true;
-            tweens.Clear();
-        }
-
         internal static int Kill(UnityEngine.Object target, bool complete)
         {
             int count = 0;

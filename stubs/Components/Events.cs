@@ -42,10 +42,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) { Runtime.Add(call); }
 
-        public void RemoveListener(UnityAction call) { Runtime.Remove(call); }
-
-        public void RemoveAllListeners() { Runtime.Clear(); }
-
         // Stand-in only: wires a listener the way the editor would store it in the scene file.
         public void AddPersistentListener(UnityEngine.Object target, string methodName)
         {

@@ -3,21 +3,13 @@ using System;
 
 public static class NativeShare
 {
-    // Stand-in only: the last share.
+    // Stand-in only: the last file shared, and how many shares there were.
     public static string LastFilePath;
-    public static string LastSubject;
-    public static string LastText;
-    public static bool LastIsImage;
-    public static string LastAuthority;
     public static int ShareCount;
 
     public static void Share(string filePath, string subject, string text, bool isImage, string authority)
     {
         LastFilePath = filePath;
-        LastSubject = subject;
-        LastText = text;
-        LastIsImage = isImage;
-        LastAuthority = authority;
         ShareCount++;
         Console.WriteLine("Shared: " + filePath);
     }

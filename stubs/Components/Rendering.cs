@@ -101,25 +101,8 @@ namespace UnityEngine
             Array.Copy(colors, pixels, pixels.Length);
         }
 
-        public Color GetPixel(int x, int y)
-        {
-            return pixels.Length == 0 ? Color.clear : pixels[Index(x, y)];
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (pixels.Length > 0) pixels[Index(x, y)] = color;
-        }
-
         // Uploads to the graphics card in Unity; nothing to do here.
         public void Apply() { }
-
-        private int Index(int x, int y)
-        {
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
-            return y * width + x;
-        }
     }
 
     public class Sprite : Object

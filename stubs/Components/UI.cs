@@ -38,19 +38,15 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] private string m_Text = "";
-        [SerializeField] private int m_FontSize = 14;
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
-        public int fontSize { get { return m_FontSize; } set { m_FontSize = value; } }
     }
 
     public class Image : MaskableGraphic
     {
         [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private float m_FillAmount = 1f;
 
         public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 
         // Sizes the rect to the sprite's pixel size.
         public void SetNativeSize()
@@ -65,13 +61,9 @@ namespace UnityEngine.UI
     [Serializable]
     public struct SpriteState
     {
-        [SerializeField] private Sprite m_HighlightedSprite;
         [SerializeField] private Sprite m_PressedSprite;
-        [SerializeField] private Sprite m_DisabledSprite;
 
-        public Sprite highlightedSprite { get { return m_HighlightedSprite; } set { m_HighlightedSprite = value; } }
         public Sprite pressedSprite { get { return m_PressedSprite; } set { m_PressedSprite = value; } }
-        public Sprite disabledSprite { get { return m_DisabledSprite; } set { m_DisabledSprite = value; } }
     }
 
     public class Selectable : Behaviour
@@ -105,17 +97,15 @@ namespace UnityEngine.UI
 
     public class Slider : Selectable
     {
-        [SerializeField] private float m_MinValue = 0f;
         [SerializeField] private float m_MaxValue = 1f;
         [SerializeField] private float m_Value = 0f;
 
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; m_Value = Clamp(m_Value); } }
         public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; m_Value = Clamp(m_Value); } }
         public float value { get { return m_Value; } set { m_Value = Clamp(value); } }
 
         private float Clamp(float v)
         {
-            return Mathf.Clamp(v, m_MinValue, m_MaxValue);
+            return Mathf.Clamp(v, 0f, m_MaxValue);
         }
     }
 }

@@ -28,8 +28,6 @@ namespace UnityEngine
         internal static double gameTime;
         static double awaySeconds;
         static DateTime clockStart = DateTime.Now;
-        internal static string activeSceneName = "";
-        internal static int activeSceneIndex = -1;
 
         /// <summary>Raised once a frame with the frame's deltaTime, after coroutines.</summary>
         public static event Action<float> Tick;
@@ -48,7 +46,6 @@ namespace UnityEngine
             PlayerPrefs.Reload();
             pendingLoad = null; building = false;
             frameCount = 0; gameTime = 0; awaySeconds = 0; clockStart = DateTime.Now;
-            activeSceneName = ""; activeSceneIndex = -1;
             Random.Reseed();
             Input.Clear();
             Time.timeScale = 1f;
@@ -72,8 +69,6 @@ namespace UnityEngine
                 if (root.gameObject.assetRoot || !root.gameObject.dontDestroyOnLoad) DestroyNow(root.gameObject, false);
             prefabs.Clear();
             createdPrefabs.Clear();
-            activeSceneName = scene.name;
-            activeSceneIndex = scene.index;
             var before = new HashSet<GameObject>(Roots);
             building = true;
             try

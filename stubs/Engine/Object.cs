@@ -124,8 +124,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public Component GetComponent(string typeName) => components.FirstOrDefault(c => c.GetType().Name == typeName);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
         public Component[] GetComponents(Type type) => components.Where(type.IsInstanceOfType).ToArray();
 
@@ -151,12 +149,6 @@ namespace UnityEngine
             for (Transform t = transform; t != null; t = t.parent)
                 foreach (T found in t.gameObject.components.OfType<T>()) return found;
             return default;
-        }
-        public T[] GetComponentsInParent<T>()
-        {
-            var list = new List<T>();
-            for (Transform t = transform; t != null; t = t.parent) list.AddRange(t.gameObject.components.OfType<T>());
-            return list.ToArray();
         }
 
         /// <summary>Calls the named method (public or not) on every script of this object that has it.</summary>
@@ -190,12 +182,10 @@ namespace UnityEngine
 
         public T GetComponent<T>() => go.GetComponent<T>();
         public Component GetComponent(Type type) => go.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => go.TryGetComponent(out component);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-        public T[] GetComponentsInParent<T>() => go.GetComponentsInParent<T>();
         public T AddComponent<T>() where T : Component => go.AddComponent<T>();
         public void SendMessage(string methodName, object value = null) => go.SendMessage(methodName, value);
     }

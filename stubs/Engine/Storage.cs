@@ -57,16 +57,11 @@ namespace UnityEngine
         static string Get(string key, char type) => Values.TryGetValue(key, out var v) && v.Item1 == type ? v.Item2 : null;
 
         public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
-        public static void SetFloat(string key, float value) => Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, 's', value ?? "");
         public static int GetInt(string key, int defaultValue = 0) =>
             Get(key, 'i') is string s && int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int v) ? v : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0f) =>
-            Get(key, 'f') is string s && float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public class TextAsset : Object
@@ -118,12 +113,9 @@ namespace UnityEngine
     /// <summary>Writes a blank 1x1 transparent PNG, since there is no screen to capture.</summary>
     public static class ScreenCapture
     {
-        public static string LastPath { get; private set; }
-
         public static void CaptureScreenshot(string filename)
         {
-            LastPath = Path.Combine(Application.persistentDataPath, filename);
-            File.WriteAllBytes(LastPath, BlankPng());
+            File.WriteAllBytes(Path.Combine(Application.persistentDataPath, filename), BlankPng());
         }
 
         internal static byte[] BlankPng()

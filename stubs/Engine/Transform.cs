@@ -39,7 +39,6 @@ namespace UnityEngine
         }
         public Quaternion localRotation { get => Quaternion.Euler(localEulerAngles); set => localEulerAngles = value.eulerAngles; }
         public Quaternion rotation { get => Quaternion.Euler(eulerAngles); set => eulerAngles = value.eulerAngles; }
-        public void Translate(Vector3 translation) => position += translation;
 
         public void SetParent(Transform newParent) => SetParent(newParent, true);
         public void SetParent(Transform newParent, bool worldPositionStays)
@@ -76,11 +75,6 @@ namespace UnityEngine
                 if (t == null) return null;
             }
             return t;
-        }
-        public bool IsChildOf(Transform other)
-        {
-            for (Transform t = this; t != null; t = t.parentTransform) if (t == other) return true;
-            return false;
         }
 
         List<Transform> Siblings => parentTransform != null ? parentTransform.children : EngineHost.rootList;
