@@ -113,4 +113,13 @@ public class TutorialTests
             Assert.True(game.Find("GameUIButton/GameObjectButton" + button).activeSelf, button);
         }
     }
+
+    [Fact]
+    public void AQuitWhileTheSeedsComeBackEndsTheTutorialOnTheNextStart()
+    {
+        Game game = Game.Cleared(() => Game.Data.NoobStep = NoobStepName.Finish_WildReleaseBack);
+        Assert.Equal(NoobStepName.Clear, Step);
+        game.Do("click GameUIButton/GameObjectButtonShop");
+        Assert.True(UIPage<ShopPage>.Instance.IsOpenPage);
+    }
 }

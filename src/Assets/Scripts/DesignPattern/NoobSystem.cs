@@ -116,7 +116,7 @@ public class NoobSystem : SingletonMono<NoobSystem>
         {
             Singleton<PlayerDataSystem>.Instance.NoobStep += 1;
         }
-        if (Singleton<PlayerDataSystem>.Instance.NoobStep == NoobStepName.Finish_Monkey)
+        if (Singleton<PlayerDataSystem>.Instance.NoobStep == NoobStepName.Finish_Monkey || Singleton<PlayerDataSystem>.Instance.NoobStep == NoobStepName.Finish_WildReleaseBack && !SingletonMono<PopupPageWildReleaseBack>.Instance.IsOpen)
         {
             Singleton<PlayerDataSystem>.Instance.NoobStep += 1;
         }
