@@ -38,6 +38,12 @@ public class DailyQuestTests
         game.Do("click DailyPage/GameObjectButtonClose; away 129600; click GameUIButton/GameObjectButtonDaily; wait 1");
         Assert.Equal(1, Game.Data.Box);
         Assert.Equal("Magazines x1", game.Text("PopupPageCommon/TextContent"));
+
+        Game.Data.OpenDays = 10;
+        Game.Main.Seed = new StdBigNumber("3");
+        game.Do("click PopupPageCommon/GameObjectButtonOK; click DailyPage/GameObjectButtonClose; away 86400; " + TakeDailyGift);
+        Assert.Equal("Seeds came back: 3", game.Text("PopupPageWildReleaseBack/TextContent"));
+        Assert.Equal("6", game.Text("GameMainSystem/TextSeed"));
     }
 
     [Fact]

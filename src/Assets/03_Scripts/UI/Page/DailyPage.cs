@@ -149,6 +149,7 @@ public class DailyPage : UIPage<DailyPage> {
                 break;
             }
             case 4: {
+                PlayerPrefsManager.SeedBack = SingletonMono<GameMainSystem>.Instance.Seed * (BigNumber.StdBigNumber)(count - 1);
                 SingletonMono<GameMainSystem>.Instance.Seed *= (BigNumber.StdBigNumber)count;
                 popupPageCommonIconName = PopupPageCommonIconName.Seed;
                 break;
