@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using BigNumber;
 using Firebase.Analytics;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -55,6 +56,22 @@ public class CoreTests
 
         Assert.Equal("16", game.Text("GameMainSystem/TextMoney"));
         Assert.True(Game.HasEvent("SaveFuckUp", "FileID", "1"));
+
+        game.Do("quit");
+        string save = Path.Combine(game.DataDirectory, "PlayerData.json");
+        JObject data = JObject.Parse(File.ReadAllText(save));
+        data["Level"] = 4;
+        data["AnimalRank"] = "bad";
+        File.WriteAllText(save, data.ToString());
+        foreach (string backup in Directory.GetFiles(game.DataDirectory, "PlayerData_Backup*"))
+        {
+            File.Delete(backup);
+        }
+        game = new Game(game.DataDirectory);
+        Assert.True(Game.HasEvent("SaveFuckUp", "FileID", "0"));
+        Assert.Equal(1u, Game.Data.Level);
+        Assert.Equal("0", game.Text("GameMainSystem/TextMoney"));
+        Assert.All(Game.Data.AnimalObject, animal => Assert.Null(animal));
     }
 
     [Fact]

@@ -140,7 +140,9 @@ public class PlayerDataSystem : Singleton<PlayerDataSystem>
     {
         try
         {
-            JsonConvert.PopulateObject(JObject.Parse(File.ReadAllText(path)).ToString(), this, Settings);
+            string json = JObject.Parse(File.ReadAllText(path)).ToString();
+            JsonConvert.PopulateObject(json, new PlayerDataSystem(), Settings);
+            JsonConvert.PopulateObject(json, this, Settings);
             return true;
         }
         catch (Exception exception)
