@@ -113,9 +113,17 @@ namespace UnityEngine
     /// <summary>Writes a blank 1x1 transparent PNG, since there is no screen to capture.</summary>
     public static class ScreenCapture
     {
+        /// <summary>As in Unity, the file is written at the end of the frame, after the frame's scripts have run.</summary>
         public static void CaptureScreenshot(string filename)
         {
-            File.WriteAllBytes(Path.Combine(Application.persistentDataPath, filename), BlankPng());
+            string path = Path.Combine(Application.persistentDataPath, filename);
+            Action<float> write = null;
+            write = deltaTime =>
+            {
+                EngineHost.Tick -= write;
+                File.WriteAllBytes(path, BlankPng());
+            };
+            EngineHost.Tick += write;
         }
 
         internal static byte[] BlankPng()

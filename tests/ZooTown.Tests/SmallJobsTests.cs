@@ -212,7 +212,10 @@ public class SmallJobsTests
         Assert.Equal("not active: GameUIButton/GameObjectButtonShare", game.Do("click GameUIButton/GameObjectButtonShare").Trim());
 
         Game.Data.IsOpen9TH = true;
-        game.Do("wait 0.1; click GameUIButton/GameObjectButtonShare; wait 0.5");
+        game.Do("wait 0.1; click GameUIButton/GameObjectButtonShare");
+        Assert.False(game.Find("GameMainSystem/TextBullhornTime").activeSelf);
+        game.Do("wait 0.5");
+        Assert.True(game.Find("GameMainSystem/TextBullhornTime").activeSelf);
         Assert.Equal(shares + 1, NativeShare.ShareCount);
         Assert.Equal(game.DataDirectory + "/ScreenShot.png", NativeShare.LastFilePath);
         Assert.True(File.Exists(NativeShare.LastFilePath));

@@ -44,6 +44,7 @@ public class WildReleaseTests
         Assert.Equal("Release all animals for 21 seeds?", game.Text("PopupPageWildRelease/TextContent"));
         game.Do("click PopupPageWildRelease/GameObjectButtonYes");
         Assert.True(ZooGroup.Instance.IsDoWildRelease);
+        Assert.False(game.Find("GameMainSystem/TextBullhornTime").activeSelf);
 
         TapEachAnimal(game, 3);
         game.Do("wait 1; tap ZooGroup/Elephant(Clone)");
