@@ -5,7 +5,7 @@ using Xunit;
 // The album and magazines: puzzle pieces, repeats and animal ranks.
 public class AlbumTests
 {
-    const string Magazine = "AlbumPage/ShopMoneyElement1";
+    const string Magazine = "AlbumPage/GameObjectBoxPage/ShopMoneyElement1";
     const string Hippo = "1000010_1_";
 
     [Fact]
@@ -23,7 +23,10 @@ public class AlbumTests
         Assert.False(PopupPageGetFirstMagazine.Instance.IsOpen);
         Assert.True(game.Find("GameUIButton/GameObjectImageHaveBack").activeSelf);
 
-        game.Do("click GameUIButton/RectTransformLeftGroup/GameObjectButtonAlbum; click AlbumPage/ButtonBox");
+        game.Do("click GameUIButton/RectTransformLeftGroup/GameObjectButtonAlbum");
+        Assert.Equal("not active: " + Magazine + "/ButtonBuy", game.Do("click " + Magazine + "/ButtonBuy").Trim());
+        game.Do("click AlbumPage/ButtonBox");
+        Assert.False(game.Find("AlbumPage/GameObjectPuzzlePage/RectTransformPuzzleGroupContent").activeInHierarchy);
         Assert.Equal("Open (1)", game.Text(Magazine + "/GameObjectButtonOpen/TextButtonOpen"));
         game.Do("click " + Magazine + "/GameObjectButtonOpen; wait 1; click PopupPagePuzzle/ImageFadeWhite");
         Assert.True(PopupPagePuzzle.Instance.IsOpen);

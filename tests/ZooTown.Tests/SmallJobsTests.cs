@@ -245,7 +245,7 @@ public class SmallJobsTests
         Game.Data.NoobStep = NoobStepName.Clear;
         Game.Main.Daimond = 25;
         game = game.Restart();
-        game.Do("click GameUIButton/RectTransformLeftGroup/GameObjectButtonAlbum; click AlbumPage/ShopDaimondElement2/ButtonBuy");
+        game.Do("click GameUIButton/RectTransformLeftGroup/GameObjectButtonAlbum; click AlbumPage/ButtonBox; click AlbumPage/GameObjectBoxPage/ShopDaimondElement2/ButtonBuy");
         Assert.True(Game.HasEvent("DaimondCost", "ShopTyps", "Magazine"));
         Assert.Equal("5", game.Text("GameMainSystem/TextDaimond"));
     }
