@@ -1,4 +1,4 @@
-// Stand-in for the Heyzap ad service: a fetched rewarded ad is available, showing it reports "show", "audio_finished", "hide"; failure can be simulated.
+// Stand-in for the Heyzap ad service: a fetched rewarded ad is available, showing it reports "show", "audio_finished", the reward result, "hide"; failure and a skipped ad can be simulated.
 namespace Heyzap
 {
     public class HeyzapAds
@@ -18,6 +18,9 @@ namespace Heyzap
 
         // Stand-in only: when true, Fetch reports "fetch_failed" and Show reports "failed".
         public static bool SimulateFailure;
+
+        // Stand-in only: when true, Show reports the ad as skipped, without the reward.
+        public static bool SimulateSkip;
 
         private static AdDisplayListener listener;
         private static bool available;
@@ -54,6 +57,7 @@ namespace Heyzap
             available = false;
             Report("show");
             Report("audio_finished");
+            Report(SimulateSkip ? "incentivized_result_incomplete" : "incentivized_result_complete");
             Report("hide");
         }
 

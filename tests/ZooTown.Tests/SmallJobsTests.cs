@@ -137,6 +137,31 @@ public class SmallJobsTests
     }
 
     [Fact]
+    public void AnAdSkippedBeforeItsEndGivesNothing()
+    {
+        Game game = Game.Cleared(() => Game.Data.AnimalObject[0].AutoEarn = true);
+        HZIncentivizedAd.SimulateSkip = true;
+        try
+        {
+            game.Do("click GameUIButton/GameObjectButtonBullhorn; click PopupPageBullhorn/GameObjectButtonYes; wait 1");
+            Assert.Equal(string.Empty, game.Text("GameMainSystem/TextBullhornTime"));
+
+            game.Do("click GameUIButton/GameObjectButtonMonkey; click PopupPageMonkey/GameObjectButtonYes; wait 1");
+            Assert.False(ZooGroup.Instance.IsRunSpeedDouble);
+
+            game.Do("away 600; wait 0.5");
+            StdBigNumber earn = Earn(0);
+            game.Do("click PopupPageBackEarn/GameObjectButtonYes");
+            Assert.Equal(earn, Earn(0));
+            Assert.Equal(0, Game.Data.Box);
+        }
+        finally
+        {
+            HZIncentivizedAd.SimulateSkip = false;
+        }
+    }
+
+    [Fact]
     public void OptionsMuteAndSwitchLanguageAcrossARestartAndGoBackToTheLastPage()
     {
         Game game = new Game().PlaceElephant();

@@ -101,6 +101,10 @@ public class WildReleaseTests
         try
         {
             Game game = SixAnimals();
+            Heyzap.HZIncentivizedAd.SimulateSkip = true;
+            game.Do("click GameUIButton/GameObjectButtonCar; click PopupPageWildRelease/GameObjectButtonYes");
+            Assert.False(ZooGroup.Instance.IsDoWildRelease);
+            Heyzap.HZIncentivizedAd.SimulateSkip = false;
             Heyzap.HZIncentivizedAd.SimulateFailure = true;
             game.Do("click GameUIButton/GameObjectButtonCar");
             Assert.True(game.Find("PopupPageWildRelease/GameObjectAdsIcon").activeSelf);
@@ -117,6 +121,7 @@ public class WildReleaseTests
         finally
         {
             Heyzap.HZIncentivizedAd.SimulateFailure = false;
+            Heyzap.HZIncentivizedAd.SimulateSkip = false;
         }
     }
 }

@@ -251,7 +251,7 @@ public class GameUIButton : SingletonMono<GameUIButton>
                     "OK",
                     null);
             }
-            if (adState.Equals("audio_finished"))
+            if (adState.Equals("incentivized_result_complete"))
             {
                 DoWildRelease();
             }
@@ -828,7 +828,7 @@ public class GameUIButton : SingletonMono<GameUIButton>
                     "OK",
                     null);
             }
-            if (adState.Equals("audio_finished"))
+            if (adState.Equals("incentivized_result_complete"))
             {
                 MonkeyDo();
                 AnalyticsManager.SendUseMonkey();
@@ -975,7 +975,7 @@ public class GameUIButton : SingletonMono<GameUIButton>
                     "OK",
                     null);
             }
-            if (adState.Equals("audio_finished"))
+            if (adState.Equals("incentivized_result_complete"))
             {
                 BullhornEvent();
                 AnalyticsManager.SendUseBulhorn();

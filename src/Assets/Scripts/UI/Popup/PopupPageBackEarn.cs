@@ -192,7 +192,7 @@ public class PopupPageBackEarn : SingletonMono<PopupPageBackEarn>
                 SingletonMono<PopupPageCommon>.Instance.OpenPage(SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(2000011), SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(2000012), PopupPageCommonIconName.Warning, "OK", null);
             }
 
-            if (adState.Equals("audio_finished"))
+            if (adState.Equals("incentivized_result_complete"))
             {
                 //------------廣告看完
                 DoubleEarn();
