@@ -61,11 +61,21 @@ public static class Program
                 output.WriteLine((reached ? (command == "tap" ? "tapped " : "clicked ") : "not active: ") + argument);
                 break;
             case "wait":
-                EngineHost.Run(float.Parse(argument, CultureInfo.InvariantCulture));
-                break;
             case "away":
-                EngineHost.Away(float.Parse(argument, CultureInfo.InvariantCulture));
-                EngineHost.Step();
+                float seconds;
+                if (!float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                {
+                    output.WriteLine("not a number: " + argument);
+                }
+                else if (command == "wait")
+                {
+                    EngineHost.Run(seconds);
+                }
+                else
+                {
+                    EngineHost.Away(seconds);
+                    EngineHost.Step();
+                }
                 break;
             case "show":
                 foreach (var text in EngineHost.ActiveTexts())

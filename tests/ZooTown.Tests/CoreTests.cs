@@ -34,6 +34,7 @@ public class CoreTests
     public void QuitAndPauseKeepTheCloseTimeAndReportTheStep()
     {
         Game game = new Game().PlaceElephant();
+        Assert.Equal("not a number: soon", game.Do("away soon").Trim());
         game.Do("away 30");
         Assert.True(Game.HasEvent("PauseNoobStep", "StepName", "Collect_20_Moeny"));
         Assert.InRange((EngineHost.Now - Game.Data.CloseTime).TotalSeconds, 29.9, 30.1);
@@ -151,6 +152,9 @@ public class CoreTests
         Assert.Equal("123456789012345678901234567889", (big - 1).ToString());
         Assert.Equal("411522630041152263004115226", (big / 300).ToString());
         Assert.True(big > new StdBigNumber("99999999999999999999"));
+        StdBigNumber minusFive = new StdBigNumber("-5");
+        Assert.True((minusFive - minusFive).IsZero);
+        Assert.False(big.Equals(null) || big.Equals("123456789012345678901234567890"));
 
         Game.Main.Money = new StdBigNumber("1500");
         Assert.Equal("1.5K", game.Text("GameMainSystem/TextMoney"));

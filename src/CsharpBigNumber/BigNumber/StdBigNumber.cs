@@ -210,7 +210,8 @@ namespace BigNumber
                     number = temp;
                     temp = new StdBigNumber(false);
                 }
-                if (number.m_Number[0] == 3
+                if (number.m_Number[0] == 0
+                    || number.m_Number[0] == 3
                     || number.m_Number[0] == 6
                     || number.m_Number[0] == 9)
                 {
@@ -272,7 +273,7 @@ namespace BigNumber
                         rightSum.SmallAdd(m_Number[i]);
                     }
                 }
-                return leftSum == rightSum;
+                return ((leftSum - rightSum) % (StdBigNumber)11).IsZero;
             }
         }
         #endregion
@@ -309,7 +310,7 @@ namespace BigNumber
         {
             if (!(obj is StdBigNumber))
             {
-                throw new InvalidCastException("Trying to compare StdBigNumber to object " + obj.GetType().ToString());
+                return false;
             }
             return ((IComparable<StdBigNumber>)this).CompareTo((StdBigNumber)obj) == 0;
         }
@@ -325,6 +326,7 @@ namespace BigNumber
                 number = "0";
             }
             m_Number = new List<byte>();
+            m_IsNegative = false;
             char[] chars = number.ToCharArray();
             if (chars.Length == 0)
             {
@@ -556,6 +558,7 @@ namespace BigNumber
             // negative or "-" positive
             if (firstNumber.IsNegative || secondNumber.IsNegative)
             {
+                secondNumber = new StdBigNumber(secondNumber);
                 secondNumber.Negate();
                 StdBigNumber result = Add(firstNumber, secondNumber);
                 secondNumber.Negate();
@@ -1106,7 +1109,7 @@ namespace BigNumber
         {
             try
             {
-                return Convert.ToInt32(ToString());
+                return Convert.ToDecimal(ToString());
             }
             catch (OverflowException)
             {
@@ -1118,7 +1121,7 @@ namespace BigNumber
         {
             try
             {
-                return Convert.ToInt32(ToString());
+                return Convert.ToDouble(ToString());
             }
             catch (OverflowException)
             {
