@@ -1,4 +1,4 @@
-// Stand-in for Unity's 2D rendering types (Renderer, SpriteRenderer, LineRenderer, Sprite, Texture2D): they keep their state, nothing is drawn.
+// Stand-in for Unity's 2D rendering types (Renderer, SpriteRenderer, LineRenderer, Sprite, Texture2D, Font): they keep their state, nothing is drawn.
 using System;
 using System.Collections.Generic;
 
@@ -104,6 +104,8 @@ namespace UnityEngine
         // Uploads to the graphics card in Unity; nothing to do here.
         public void Apply() { }
     }
+
+    public class Font : Object { }
 
     public class Sprite : Object
     {

@@ -38,8 +38,10 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         [SerializeField] private string m_Text = "";
+        [SerializeField] private Font m_Font;
 
         public virtual string text { get { return m_Text; } set { m_Text = value ?? ""; } }
+        public Font font { get { return m_Font; } set { m_Font = value; } }
     }
 
     public class Image : MaskableGraphic

@@ -78,11 +78,12 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<(string, Type), Object> placeholders = new Dictionary<(string, Type), Object>();
-        static readonly HashSet<string> placeholderTypes = new HashSet<string> { "Sprite", "Texture2D", "AudioClip" };
+        static readonly HashSet<string> placeholderTypes = new HashSet<string> { "Sprite", "Texture2D", "AudioClip", "Font" };
         internal static void ClearCache() => placeholders.Clear();
 
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path) => Load(path, typeof(Object));
+        public static T GetBuiltinResource<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type type)
         {
             if (type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type))

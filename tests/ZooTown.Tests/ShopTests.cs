@@ -39,6 +39,7 @@ public class ShopTests
         game.Do("click GameUIButton/GameObjectButtonDiamond");
         Assert.True(game.Find("ShopPage/RectTransformDaimondAddGroup").activeSelf);
         Assert.Equal("100 Diamonds", game.Text("ShopPage/RectTransformDaimondAddGroup/zootown.diamond.100/TextName"));
+        Assert.NotNull(game.Find("ShopPage/RectTransformDaimondAddGroup/zootown.diamond.100/TextName").GetComponent<UnityEngine.UI.Text>().font);
 
         game.Do("click ShopPage/ButtonDaimond; click " + Daimond + "[0]/ButtonBuy");
         Assert.True(PopupPageSkipTime.Instance.IsOpen);

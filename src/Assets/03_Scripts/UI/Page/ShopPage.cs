@@ -179,11 +179,15 @@ public class ShopPage : UIPage<ShopPage>
 
             GameObject gameObjectName = new GameObject("TextName");
             gameObjectName.transform.SetParent(gameObjectRow.transform, false);
-            gameObjectName.AddComponent<Text>().text = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<ShopDaimondAddTable, ShopDaimondAddData>.Instance.Name(id));
+            Text textName = gameObjectName.AddComponent<Text>();
+            textName.font = Resources.GetBuiltinResource<Font>("Arial.ttf");
+            textName.text = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<ShopDaimondAddTable, ShopDaimondAddData>.Instance.Name(id));
 
             GameObject gameObjectInfo = new GameObject("TextInfo");
             gameObjectInfo.transform.SetParent(gameObjectRow.transform, false);
-            gameObjectInfo.AddComponent<Text>().text = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<ShopDaimondAddTable, ShopDaimondAddData>.Instance.Info(id));
+            Text textInfo = gameObjectInfo.AddComponent<Text>();
+            textInfo.font = Resources.GetBuiltinResource<Font>("Arial.ttf");
+            textInfo.text = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<ShopDaimondAddTable, ShopDaimondAddData>.Instance.Info(id));
 
             GameObject gameObjectIcon = new GameObject("ImageIcon");
             gameObjectIcon.transform.SetParent(gameObjectRow.transform, false);
