@@ -268,7 +268,7 @@ public class QuestPage : UIPage<QuestPage> {
         if (type != (byte)QuestType.Release && Singleton<PlayerDataSystem>.Instance.NoobStep < NoobStepName.Add_5_Elephant) {
             return;
         }   
-        if (SingletonTable<QuestTable, QuestData>.Instance.Type(Singleton<PlayerDataSystem>.Instance.QuestObject1.ID) == type && System.DateTime.Compare(Singleton<PlayerDataSystem>.Instance.QuestObject1.NextQuestTime, UnbiasedTime.Instance.Now()) < 0) {
+        if (SingletonTable<QuestTable, QuestData>.Instance.Type(Singleton<PlayerDataSystem>.Instance.QuestObject1.ID) == type && System.DateTime.Compare(Singleton<PlayerDataSystem>.Instance.QuestObject1.NextQuestTime, UnbiasedTime.Instance.Now()) < 0 && Singleton<PlayerDataSystem>.Instance.QuestObject1.Now < SingletonTable<QuestTable, QuestData>.Instance.Count(Singleton<PlayerDataSystem>.Instance.QuestObject1.ID)) {
             QuestElements[0].AddProgress();
             if (Singleton<PlayerDataSystem>.Instance.QuestObject1.Now < SingletonTable<QuestTable, QuestData>.Instance.Count(Singleton<PlayerDataSystem>.Instance.QuestObject1.ID)) {
                 Singleton<PlayerDataSystem>.Instance.QuestObject1.Now++;
@@ -279,7 +279,7 @@ public class QuestPage : UIPage<QuestPage> {
             if (Singleton<PlayerDataSystem>.Instance.QuestObject1.Now >= SingletonTable<QuestTable, QuestData>.Instance.Count(Singleton<PlayerDataSystem>.Instance.QuestObject1.ID)) {
                 ShowTips();
             }
-        } else if (SingletonTable<QuestTable, QuestData>.Instance.Type(Singleton<PlayerDataSystem>.Instance.QuestObject2.ID) == type && System.DateTime.Compare(Singleton<PlayerDataSystem>.Instance.QuestObject2.NextQuestTime, UnbiasedTime.Instance.Now()) < 0) {
+        } else if (SingletonTable<QuestTable, QuestData>.Instance.Type(Singleton<PlayerDataSystem>.Instance.QuestObject2.ID) == type && System.DateTime.Compare(Singleton<PlayerDataSystem>.Instance.QuestObject2.NextQuestTime, UnbiasedTime.Instance.Now()) < 0 && Singleton<PlayerDataSystem>.Instance.QuestObject2.Now < SingletonTable<QuestTable, QuestData>.Instance.Count(Singleton<PlayerDataSystem>.Instance.QuestObject2.ID)) {
             QuestElements[1].AddProgress();
             if (Singleton<PlayerDataSystem>.Instance.QuestObject2.Now < SingletonTable<QuestTable, QuestData>.Instance.Count(Singleton<PlayerDataSystem>.Instance.QuestObject2.ID)) {
                 Singleton<PlayerDataSystem>.Instance.QuestObject2.Now++;

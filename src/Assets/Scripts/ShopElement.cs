@@ -30,6 +30,8 @@ public class ShopMoneyElement : MonoBehaviour
 
 	private StdBigNumber StdBigNumberCost;
 
+	private GameObject GameObjectIcon;
+
 	private void Start()
 	{
 	}
@@ -118,7 +120,12 @@ public class ShopMoneyElement : MonoBehaviour
 
 	private void SetIcon()
 	{
+		if (this.GameObjectIcon != null)
+		{
+			UnityEngine.Object.Destroy(this.GameObjectIcon);
+		}
 		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(AssetBundleManager.ShopIconPrefab(SingletonTable<ShopTable, ShopData>.Instance.Icon(this.ID)));
+		this.GameObjectIcon = gameObject;
 		gameObject.transform.SetParent(this.RectTransformIconParent, false);
 		if (SingletonTable<ShopTable, ShopData>.Instance.ZooPlace(this.ID) != -1)
 		{

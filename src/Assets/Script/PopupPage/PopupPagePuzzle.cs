@@ -48,6 +48,7 @@ public class PopupPagePuzzle : SingletonMono<PopupPagePuzzle>
     private string PuzzleID = string.Empty;
     private bool IsRepeat;
     private GameObject ClonePuzzleElement2;
+    private Sprite CloneSpriteAwardPuzzle;
 
     private void Start()
     {
@@ -209,7 +210,13 @@ public class PopupPagePuzzle : SingletonMono<PopupPagePuzzle>
         colors = RemoveClear(colors, Rank);
         textureMath.SetPixels(colors);
         textureMath.Apply();
-        ImageAwardPuzzle.sprite = Sprite.Create(textureMath, new Rect(0, 0, mathWidth, mathHeight), Vector2.zero);
+        if (CloneSpriteAwardPuzzle != null)
+        {
+            Destroy(CloneSpriteAwardPuzzle.texture);
+            Destroy(CloneSpriteAwardPuzzle);
+        }
+        CloneSpriteAwardPuzzle = Sprite.Create(textureMath, new Rect(0, 0, mathWidth, mathHeight), Vector2.zero);
+        ImageAwardPuzzle.sprite = CloneSpriteAwardPuzzle;
     }
 
     private Color[] RemoveClear(Color[] colors, int rank)

@@ -49,6 +49,7 @@ public class PopupPagePuzzleMulti : SingletonMono<PopupPagePuzzleMulti>
     private int[] Part = new int[3];
     private bool[] IsRepeat = new bool[3];
     private GameObject ClonePuzzleElement2;
+    private Sprite CloneSpriteAwardPuzzle;
 
     private void Start()
     {
@@ -225,7 +226,13 @@ public class PopupPagePuzzleMulti : SingletonMono<PopupPagePuzzleMulti>
         colors = RemoveClear(colors, Rank[RunNow]);
         textureMath.SetPixels(colors);
         textureMath.Apply();
-        ImageAwardPuzzle.sprite = Sprite.Create(textureMath, new Rect(0, 0, mathWidth, mathHeight), Vector2.zero);
+        if (CloneSpriteAwardPuzzle != null)
+        {
+            Destroy(CloneSpriteAwardPuzzle.texture);
+            Destroy(CloneSpriteAwardPuzzle);
+        }
+        CloneSpriteAwardPuzzle = Sprite.Create(textureMath, new Rect(0, 0, mathWidth, mathHeight), Vector2.zero);
+        ImageAwardPuzzle.sprite = CloneSpriteAwardPuzzle;
     }
 
     private Color[] RemoveClear(Color[] colors, int rank)

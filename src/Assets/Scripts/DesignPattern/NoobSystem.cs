@@ -426,7 +426,7 @@ public class NoobSystem : SingletonMono<NoobSystem>
             FalseTips();
             StartCoroutine(RunTipsMove());
         }
-        if (Singleton<PlayerDataSystem>.Instance.Money >= 60 && SingletonMono<UIPageManager>.Instance.HavePageOpen() == false && SingletonMono<UIPageManager>.Instance.HavePopupOpen() == false)
+        else if (Singleton<PlayerDataSystem>.Instance.Money >= 60 && SingletonMono<UIPageManager>.Instance.HavePageOpen() == false && SingletonMono<UIPageManager>.Instance.HavePopupOpen() == false)
         {
             SetTipsHandPos(new Vector2(360f, -300f));
         }

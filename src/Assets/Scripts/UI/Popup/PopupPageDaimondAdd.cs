@@ -55,5 +55,7 @@ public class PopupPageDaimondAdd : SingletonMono<PopupPageDaimondAdd>
         ImageFade.gameObject.SetActive(false);
         ImageFade.color = Color.clear;
         RectTransformThisPage.anchoredPosition = Vector2.up * 3000;
+
+        IsOpen = false;
     }
 }
