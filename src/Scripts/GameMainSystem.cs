@@ -163,12 +163,12 @@ public class GameMainSystem : SingletonMono<GameMainSystem>
 
         this.CheckMainMusic();
 
-        if ((int)Singleton<PlayerDataSystem>.Instance.NoobStep >= 16 && !PlayerPrefsManager.IsPauseSeeAds)
+        if (Singleton<PlayerDataSystem>.Instance.NoobStep >= NoobStepName.Select_5th && !PlayerPrefsManager.IsPauseSeeAds)
         {
             StartCoroutine(LateShowBackEarn());
         }
 
-        if (this.LoginTommorow() && (int)Singleton<PlayerDataSystem>.Instance.NoobStep >= 23)
+        if (this.LoginTommorow() && Singleton<PlayerDataSystem>.Instance.NoobStep >= NoobStepName.Clear)
         {
             Singleton<PlayerDataSystem>.Instance.IsTodayGet = false;
         }
@@ -234,7 +234,7 @@ public class GameMainSystem : SingletonMono<GameMainSystem>
         {
             this.AnimatorBullhorn.Play("Idle");
             this.TextBullhornTime.text = string.Empty;
-            if ((int)Singleton<PlayerDataSystem>.Instance.NoobStep >= 11)
+            if (Singleton<PlayerDataSystem>.Instance.NoobStep >= NoobStepName.Finish_Bullhorn)
             {
                 if (!this.BullhornUseTips.activeSelf)
                 {
@@ -323,7 +323,7 @@ public class GameMainSystem : SingletonMono<GameMainSystem>
         this.RectTransformLevelUpGroup.DOAnchorPos(new Vector2(0, -100), 0.25f);
         yield return new WaitForSeconds(3.25f);
         this.RectTransformLevelUpGroup.DOAnchorPos(new Vector2(0, 200), 0.25f);
-        if (this.Level % 3 == 0 && !PlayerPrefsManager.IsRate && (int)Singleton<PlayerDataSystem>.Instance.NoobStep >= 23)
+        if (this.Level % 3 == 0 && !PlayerPrefsManager.IsRate && Singleton<PlayerDataSystem>.Instance.NoobStep >= NoobStepName.Clear)
         {
             SingletonMono<PopupPageRate>.Instance.OpenPage();
         }
@@ -376,12 +376,12 @@ public class GameMainSystem : SingletonMono<GameMainSystem>
         }
         else
         {
-            if (this.LoginTommorow() && (int)Singleton<PlayerDataSystem>.Instance.NoobStep >= 23)
+            if (this.LoginTommorow() && Singleton<PlayerDataSystem>.Instance.NoobStep >= NoobStepName.Clear)
             {
                 Singleton<PlayerDataSystem>.Instance.IsTodayGet = false;
             }
 
-            if ((int)Singleton<PlayerDataSystem>.Instance.NoobStep >= 16 && !PlayerPrefsManager.IsPauseSeeAds)
+            if (Singleton<PlayerDataSystem>.Instance.NoobStep >= NoobStepName.Select_5th && !PlayerPrefsManager.IsPauseSeeAds)
             {
                 StartCoroutine(LateShowBackEarn());
             }

@@ -24,11 +24,6 @@ public enum NoobStepName
     Do_Wild_Release,
     Finish_WildReleaseBack,
     Clear,
-
-    DataSystem = Finish_WildReleaseBack,
-    ShopButtonShow = Do_Wild_Release,
-    Bullhorn_Show_Window = Finish_Bullhorn,
-    Finish_Break_Time = Finish_Bullhorn,
 }
 
 public class NoobProcess

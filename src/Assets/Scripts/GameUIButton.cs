@@ -937,7 +937,7 @@ public class GameUIButton : SingletonMono<GameUIButton>
             NoobSystem.Instance.FalseTips();
         }
 
-        if (Application.isEditor || PlayerDataSystem.Instance.NoobStep <= NoobStepName.Finish_Break_Time)
+        if (Application.isEditor || PlayerDataSystem.Instance.NoobStep <= NoobStepName.Finish_Bullhorn)
         {
             PopupPageBullhorn.Instance.OpenPage(
             (bool isClickYes) =>

@@ -38,11 +38,11 @@ public class PopupPageMonkey : SingletonMono<PopupPageMonkey>
         RectTransformThisPage.SetAsLastSibling();
         GameObjectButtonShop.SetActive(false);
         SingletonMono<GameUIButton>.Instance.HideLeftGroup();
-        if (Singleton<PlayerDataSystem>.Instance.NoobStep < NoobStepName.DataSystem)
+        if (Singleton<PlayerDataSystem>.Instance.NoobStep < NoobStepName.Finish_WildReleaseBack)
         {
             SingletonMono<NoobSystem>.Instance.SwitchCanvas(true);
         }
-        if (Singleton<PlayerDataSystem>.Instance.NoobStep <= NoobStepName.ShopButtonShow)
+        if (Singleton<PlayerDataSystem>.Instance.NoobStep <= NoobStepName.Do_Wild_Release)
         {
             ImagePlay.color = Color.clear;
         }
@@ -91,7 +91,7 @@ public class PopupPageMonkey : SingletonMono<PopupPageMonkey>
         ImageFade.gameObject.SetActive(false);
         ImageFade.color = Color.clear;
         RectTransformThisPage.DOAnchorPos(Vector2.up * 3000, 0.25f);
-        if (Singleton<PlayerDataSystem>.Instance.NoobStep < NoobStepName.DataSystem)
+        if (Singleton<PlayerDataSystem>.Instance.NoobStep < NoobStepName.Finish_WildReleaseBack)
         {
             SingletonMono<NoobSystem>.Instance.SwitchCanvas(false);
         }

@@ -39,7 +39,7 @@ public class PopupPageMonkeyAfter : SingletonMono<PopupPageMonkeyAfter>
             GameObjectButtonShop.SetActive(false);
             SingletonMono<GameUIButton>.Instance.HideLeftGroup();
         }
-        if (Singleton<PlayerDataSystem>.Instance.NoobStep < NoobStepName.DataSystem)
+        if (Singleton<PlayerDataSystem>.Instance.NoobStep < NoobStepName.Finish_WildReleaseBack)
         {
             SingletonMono<NoobSystem>.Instance.SwitchCanvas(true);
         }
@@ -79,7 +79,7 @@ public class PopupPageMonkeyAfter : SingletonMono<PopupPageMonkeyAfter>
             GameObjectButtonShop.SetActive(true);
             SingletonMono<GameUIButton>.Instance.ShowLeftGroup();
         }
-        if (Singleton<PlayerDataSystem>.Instance.NoobStep < NoobStepName.DataSystem)
+        if (Singleton<PlayerDataSystem>.Instance.NoobStep < NoobStepName.Finish_WildReleaseBack)
         {
             SingletonMono<NoobSystem>.Instance.SwitchCanvas(false);
         }

@@ -74,7 +74,7 @@ public class PopupPageBullhorn : SingletonMono<PopupPageBullhorn>
         }
 
         //還沒拿到喇叭時隱藏播放圖示
-        if (Singleton<PlayerDataSystem>.Instance.NoobStep <= NoobStepName.Bullhorn_Show_Window)
+        if (Singleton<PlayerDataSystem>.Instance.NoobStep <= NoobStepName.Finish_Bullhorn)
         {
             ImagePlay.color = Color.clear;
         }
