@@ -40,7 +40,7 @@ public class SelectAnimalPage : UIPage<SelectAnimalPage> {
         Index = index;
         ListZooPlaceAnimal = SingletonTable<AnimalTable, AnimalData>.Instance.GetZooPlaceAnimal(index);
         for (int a = 0; a < ListZooPlaceAnimal.Count; a++) {
-            GameObject goClone = Instantiate(PrefabPuzzleElement) as GameObject;
+            GameObject goClone = Instantiate(PrefabPuzzleElement);
             goClone.transform.SetParent(RectTransformSelectGroup, false);
             goClone.GetComponent<PuzzleElement>().SetData(ListZooPlaceAnimal[a], string.Empty);
             AddOnClick(goClone, DoAnimalSelect);

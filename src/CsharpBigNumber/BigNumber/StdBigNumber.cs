@@ -273,7 +273,7 @@ namespace BigNumber
                         rightSum.SmallAdd(m_Number[i]);
                     }
                 }
-                return ((leftSum - rightSum) % (StdBigNumber)11).IsZero;
+                return ((leftSum - rightSum) % 11).IsZero;
             }
         }
         #endregion
@@ -781,7 +781,7 @@ namespace BigNumber
             StdBigNumber result = new StdBigNumber(1);
             foreach (int i in number.m_Number)
             {
-                result *= (StdBigNumber)i;
+                result *= i;
             }
             return result;
         }
@@ -795,7 +795,7 @@ namespace BigNumber
             StdBigNumber result = new StdBigNumber(0);
             foreach (int i in number.m_Number)
             {
-                result += (StdBigNumber)i;
+                result += i;
             }
             return result;
         }
@@ -972,7 +972,7 @@ namespace BigNumber
                 throw new ArgumentNullException("number");
             }
             StdBigNumber temp = new StdBigNumber(number);
-            return temp - (StdBigNumber)1;
+            return temp - 1;
         }
         public static StdBigNumber operator +(StdBigNumber firstNumber, StdBigNumber secondNumber)
         {

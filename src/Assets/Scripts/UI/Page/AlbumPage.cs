@@ -151,7 +151,7 @@ public class AlbumPage : UIPage<AlbumPage> {
     }
 
     private void ClonePuzzleElement (int id) {
-        GameObject gameObject = Instantiate(PrefabPuzzleElement) as GameObject;
+        GameObject gameObject = Instantiate(PrefabPuzzleElement);
         gameObject.transform.SetParent(RectTransformPuzzleGroupContent, false);
         gameObject.GetComponent<PuzzleElement>().SetData(id, string.Empty);
         SaveClonePuzzle.Add(gameObject);

@@ -102,7 +102,7 @@ public class DailyPage : UIPage<DailyPage> {
     }
 
     private void CloneDailyElement (int id) {
-        GameObject gameObject = Instantiate(PrefabDailyElement) as GameObject;
+        GameObject gameObject = Instantiate(PrefabDailyElement);
         gameObject.transform.SetParent(RectTransformDailyGroup, false);
         gameObject.GetComponent<DailyElement>().SetData(id);
         ListCloneElement.Add(gameObject);
@@ -134,12 +134,12 @@ public class DailyPage : UIPage<DailyPage> {
         PopupPageCommonIconName popupPageCommonIconName = PopupPageCommonIconName.Daimond;
         switch (SingletonTable<DailyTable, DailyData>.Instance.GiftType(id)) {
             case 1: {
-                SingletonMono<GameMainSystem>.Instance.Daimond += (BigNumber.StdBigNumber)count;
+                SingletonMono<GameMainSystem>.Instance.Daimond += count;
                 popupPageCommonIconName = PopupPageCommonIconName.Daimond;
                 break;
             }
             case 2: {
-                Singleton<PlayerDataSystem>.Instance.Box += (int)count;
+                Singleton<PlayerDataSystem>.Instance.Box += count;
                 popupPageCommonIconName = PopupPageCommonIconName.Magazine;
                 break;
             }
@@ -149,13 +149,13 @@ public class DailyPage : UIPage<DailyPage> {
                 break;
             }
             case 4: {
-                PlayerPrefsManager.SeedBack = SingletonMono<GameMainSystem>.Instance.Seed * (BigNumber.StdBigNumber)(count - 1);
-                SingletonMono<GameMainSystem>.Instance.Seed *= (BigNumber.StdBigNumber)count;
+                PlayerPrefsManager.SeedBack = SingletonMono<GameMainSystem>.Instance.Seed * (count - 1);
+                SingletonMono<GameMainSystem>.Instance.Seed *= count;
                 popupPageCommonIconName = PopupPageCommonIconName.Seed;
                 break;
             }
             case 5: {
-                SingletonMono<GameMainSystem>.Instance.Money *= (BigNumber.StdBigNumber)count;
+                SingletonMono<GameMainSystem>.Instance.Money *= count;
                 popupPageCommonIconName = PopupPageCommonIconName.Money;
                 break;
             }
@@ -165,12 +165,12 @@ public class DailyPage : UIPage<DailyPage> {
                 break;
             }
             case 7: {
-                Get3SameNonRepeatPuzzle((int)count);
+                Get3SameNonRepeatPuzzle(count);
                 popupPageCommonIconName = PopupPageCommonIconName.MagazineHighClass;
                 break;
             }
             case 8: {
-                Singleton<PlayerDataSystem>.Instance.AllAwardTimes += (int)count;
+                Singleton<PlayerDataSystem>.Instance.AllAwardTimes += count;
                 popupPageCommonIconName = PopupPageCommonIconName.AllIcome;
                 break;
             }

@@ -37,10 +37,10 @@ public class PopupPageAfterWildRelease : SingletonMono<PopupPageAfterWildRelease
     {
         RectTransformThisPage.SetAsLastSibling();
 
-        StdBigNumber getNum = (Singleton<PlayerDataSystem>.Instance.TotalAwardMoney / (StdBigNumber)300000000) + (StdBigNumber)11;
-        if (getNum == (StdBigNumber)0)
+        StdBigNumber getNum = (Singleton<PlayerDataSystem>.Instance.TotalAwardMoney / 300000000) + 11;
+        if (getNum == 0)
         {
-            getNum = (StdBigNumber)1;
+            getNum = 1;
         }
         TextContent.text = GameStringSystem.BigNameberString(getNum);
 

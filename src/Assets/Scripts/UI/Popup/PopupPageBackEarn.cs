@@ -32,7 +32,7 @@ public class PopupPageBackEarn : SingletonMono<PopupPageBackEarn>
 
     private bool IsDouble;
 
-    private StdBigNumber BackEarnMoney = (StdBigNumber)0;
+    private StdBigNumber BackEarnMoney = 0;
 
     public bool IsOpen { get; private set; }
 
@@ -56,7 +56,7 @@ public class PopupPageBackEarn : SingletonMono<PopupPageBackEarn>
         BackEarnMoney = SingletonMono<ZooGroup>.Instance.AllSaveEarnTotal();
         IsDouble = false;
 
-        if (BackEarnMoney == (StdBigNumber)0)
+        if (BackEarnMoney == 0)
         {
             return;
         }
@@ -210,7 +210,7 @@ public class PopupPageBackEarn : SingletonMono<PopupPageBackEarn>
     {
         SingletonMono<MusicManager>.Instance.PlaySound(SoundName.PuzzleFind);
         SingletonMono<ZooGroup>.Instance.AnimalSaveEarnMoreTimes(2);
-        TextContentEarn.text = GameStringSystem.BigNameberString(BackEarnMoney * (StdBigNumber)2);
+        TextContentEarn.text = GameStringSystem.BigNameberString(BackEarnMoney * 2);
 
         TextButtonYes.text = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(1000011);
         ImageButtonYes.sprite = SpritesButtonState[0];
