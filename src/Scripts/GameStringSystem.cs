@@ -4,99 +4,98 @@ public class GameStringSystem
 {
     public static string BigNameberString(StdBigNumber stdBigNumber)
     {
-        string text = stdBigNumber.ToString();
-        string text2 = string.Empty;
-        string text3 = string.Empty;
-        int num = (stdBigNumber.DigitCount - 1) / 3;
+        string digits = stdBigNumber.ToString();
+        string numberPart = string.Empty;
+        string unit = string.Empty;
+        int unitIndex = (stdBigNumber.DigitCount - 1) / 3;
         if (stdBigNumber.DigitCount <= 3)
         {
-            text2 = text;
-            return text2;
+            return digits;
         }
         if (stdBigNumber.DigitCount % 3 == 0)
         {
-            text2 = text.Substring(0, 3);
+            numberPart = digits.Substring(0, 3);
         }
         else if (stdBigNumber.DigitCount % 3 == 1)
         {
-            if (text[1] == '0' && text[2] == '0')
+            if (digits[1] == '0' && digits[2] == '0')
             {
-                text2 = text[0].ToString();
+                numberPart = digits[0].ToString();
             }
-            else if (text[2] == '0')
+            else if (digits[2] == '0')
             {
-                text2 = string.Concat(new string[]
+                numberPart = string.Concat(new string[]
                 {
-                    text[0].ToString(),
+                    digits[0].ToString(),
                     ".",
-                    text[1].ToString()
+                    digits[1].ToString()
                 });
             }
             else
             {
-                text2 = string.Concat(new string[]
+                numberPart = string.Concat(new string[]
                 {
-                    text[0].ToString(),
+                    digits[0].ToString(),
                     ".",
-                    text[1].ToString(),
-                    text[2].ToString()
+                    digits[1].ToString(),
+                    digits[2].ToString()
                 });
             }
         }
         else if (stdBigNumber.DigitCount % 3 == 2)
         {
-            if (text[2] == '0')
+            if (digits[2] == '0')
             {
-                text2 = text.Substring(0, 2);
+                numberPart = digits.Substring(0, 2);
             }
             else
             {
-                text2 = text.Substring(0, 2) + "." + text[2].ToString();
+                numberPart = digits.Substring(0, 2) + "." + digits[2].ToString();
             }
         }
-        if (num <= 4)
+        if (unitIndex <= 4)
         {
-            switch (num)
+            switch (unitIndex)
             {
                 case 1:
-                    text3 = "K";
+                    unit = "K";
                     break;
                 case 2:
-                    text3 = "M";
+                    unit = "M";
                     break;
                 case 3:
-                    text3 = "B";
+                    unit = "B";
                     break;
                 case 4:
-                    text3 = "T";
+                    unit = "T";
                     break;
             }
         }
         else
         {
-            num -= 5;
+            unitIndex -= 5;
             int n = 3;
-            int num2 = 0;
-            int num3 = n * 26 - 1;
-            while (num > num3)
+            int blockStart = 0;
+            int blockEnd = n * 26 - 1;
+            while (unitIndex > blockEnd)
             {
-                num2 += n * 26;
+                blockStart += n * 26;
                 n++;
-                num3 += n * 26;
+                blockEnd += n * 26;
             }
-            int num4 = (num - num2) / 26;
-            int num5 = n - 1 - num4;
-            int num6 = num % 26;
-            for (int i = 0; i < num4; i++)
+            int upperCount = (unitIndex - blockStart) / 26;
+            int lowerCount = n - 1 - upperCount;
+            int letterIndex = unitIndex % 26;
+            for (int i = 0; i < upperCount; i++)
             {
-                text3 += (char)(65 + num6);
+                unit += (char)(65 + letterIndex);
             }
-            for (int j = 0; j < num5; j++)
+            for (int j = 0; j < lowerCount; j++)
             {
-                text3 += (char)(97 + num6);
+                unit += (char)(97 + letterIndex);
             }
         }
-        return text2 + text3;
+        return numberPart + unit;
     }
 
     public static string TimeString(int totalSecond)

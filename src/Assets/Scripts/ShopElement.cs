@@ -102,19 +102,19 @@ public class ShopMoneyElement : MonoBehaviour
 
 	private void SetNameContent()
 	{
-		string text = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<ShopTable, ShopData>.Instance.Name(this.ID));
-		string text2 = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<ShopTable, ShopData>.Instance.Info(this.ID));
+		string nameText = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<ShopTable, ShopData>.Instance.Name(this.ID));
+		string infoText = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<ShopTable, ShopData>.Instance.Info(this.ID));
 		if (SingletonTable<ShopTable, ShopData>.Instance.ZooPlace(this.ID) != -1)
 		{
 			int id = SingletonMono<ZooGroup>.Instance.AnimalObjects[SingletonTable<ShopTable, ShopData>.Instance.ZooPlace(this.ID)].ID;
-			string text3 = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<AnimalTable, AnimalData>.Instance.Name(id));
-			this.TextName.text = string.Format(text, text3);
-			this.TextContent.text = string.Format(text2, text3);
+			string animalName = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<AnimalTable, AnimalData>.Instance.Name(id));
+			this.TextName.text = string.Format(nameText, animalName);
+			this.TextContent.text = string.Format(infoText, animalName);
 		}
 		else
 		{
-			this.TextName.text = text;
-			this.TextContent.text = text2;
+			this.TextName.text = nameText;
+			this.TextContent.text = infoText;
 		}
 	}
 
@@ -124,12 +124,12 @@ public class ShopMoneyElement : MonoBehaviour
 		{
 			UnityEngine.Object.Destroy(this.GameObjectIcon);
 		}
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(AssetBundleManager.ShopIconPrefab(SingletonTable<ShopTable, ShopData>.Instance.Icon(this.ID)));
-		this.GameObjectIcon = gameObject;
-		gameObject.transform.SetParent(this.RectTransformIconParent, false);
+		GameObject icon = UnityEngine.Object.Instantiate<GameObject>(AssetBundleManager.ShopIconPrefab(SingletonTable<ShopTable, ShopData>.Instance.Icon(this.ID)));
+		this.GameObjectIcon = icon;
+		icon.transform.SetParent(this.RectTransformIconParent, false);
 		if (SingletonTable<ShopTable, ShopData>.Instance.ZooPlace(this.ID) != -1)
 		{
-			gameObject.GetComponent<Image>().sprite = AssetBundleManager.ShopAnimalIcon("Shop_AnimalIcon_" + SingletonMono<ZooGroup>.Instance.AnimalObjects[SingletonTable<ShopTable, ShopData>.Instance.ZooPlace(this.ID)].ID.ToString());
+			icon.GetComponent<Image>().sprite = AssetBundleManager.ShopAnimalIcon("Shop_AnimalIcon_" + SingletonMono<ZooGroup>.Instance.AnimalObjects[SingletonTable<ShopTable, ShopData>.Instance.ZooPlace(this.ID)].ID.ToString());
 		}
 	}
 

@@ -54,29 +54,29 @@ public class ShopSeedElement : MonoBehaviour
 
 	private void SetNameContent()
 	{
-		string text = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<ShopSeedTable, ShopSeedData>.Instance.Name(this.ID));
-		string text2 = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<ShopSeedTable, ShopSeedData>.Instance.Info(this.ID));
+		string nameText = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<ShopSeedTable, ShopSeedData>.Instance.Name(this.ID));
+		string infoText = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<ShopSeedTable, ShopSeedData>.Instance.Info(this.ID));
 		if (SingletonTable<ShopSeedTable, ShopSeedData>.Instance.ZooPlace(this.ID) != -1)
 		{
 			int id = SingletonMono<ZooGroup>.Instance.AnimalObjects[SingletonTable<ShopSeedTable, ShopSeedData>.Instance.ZooPlace(this.ID)].ID;
-			string text3 = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<AnimalTable, AnimalData>.Instance.Name(id));
-			this.TextName.text = string.Format(text, text3);
-			this.TextContent.text = string.Format(text2, text3);
+			string animalName = SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<AnimalTable, AnimalData>.Instance.Name(id));
+			this.TextName.text = string.Format(nameText, animalName);
+			this.TextContent.text = string.Format(infoText, animalName);
 		}
 		else
 		{
-			this.TextName.text = text;
-			this.TextContent.text = text2;
+			this.TextName.text = nameText;
+			this.TextContent.text = infoText;
 		}
 	}
 
 	private void SetIcon()
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(AssetBundleManager.ShopIconPrefab(SingletonTable<ShopSeedTable, ShopSeedData>.Instance.Icon(this.ID)));
-		gameObject.transform.SetParent(this.RectTransformIconParent, false);
+		GameObject icon = UnityEngine.Object.Instantiate<GameObject>(AssetBundleManager.ShopIconPrefab(SingletonTable<ShopSeedTable, ShopSeedData>.Instance.Icon(this.ID)));
+		icon.transform.SetParent(this.RectTransformIconParent, false);
 		if (SingletonTable<ShopSeedTable, ShopSeedData>.Instance.ZooPlace(this.ID) != -1)
 		{
-			gameObject.GetComponent<Image>().sprite = AssetBundleManager.ShopAnimalIcon("Shop_AnimalIcon_" + SingletonMono<ZooGroup>.Instance.AnimalObjects[SingletonTable<ShopSeedTable, ShopSeedData>.Instance.ZooPlace(this.ID)].ID.ToString());
+			icon.GetComponent<Image>().sprite = AssetBundleManager.ShopAnimalIcon("Shop_AnimalIcon_" + SingletonMono<ZooGroup>.Instance.AnimalObjects[SingletonTable<ShopSeedTable, ShopSeedData>.Instance.ZooPlace(this.ID)].ID.ToString());
 		}
 	}
 

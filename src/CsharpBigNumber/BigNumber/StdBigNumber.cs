@@ -113,10 +113,10 @@ namespace BigNumber
                 return 0;
             }
             byte count = 1;
-            StdBigNumber num = new StdBigNumber(number);
-            while (num <= this)
+            StdBigNumber multiple = new StdBigNumber(number);
+            while (multiple <= this)
             {
-                num += number;
+                multiple += number;
                 ++count;
             }
             return (byte)(count - 1);
@@ -371,12 +371,12 @@ namespace BigNumber
             if (IsNegative)
             {
                 m_Number[0]--;
-                int num = 0;
-                while (m_Number[num] > 9)
+                int index = 0;
+                while (m_Number[index] > 9)
                 {
-                    m_Number[num] = 9;
-                    ++num;
-                    m_Number[num]--;
+                    m_Number[index] = 9;
+                    ++index;
+                    m_Number[index]--;
                 }
                 RemoveLeadingZeros();
                 if (IsZero)
@@ -807,12 +807,12 @@ namespace BigNumber
                 throw new ArgumentNullException("number");
             }
             int i = 0, j = number.m_Number.Count - 1;
-            bool flag = false;
-            for (; i < j && !flag; i++, j--)
+            bool mismatch = false;
+            for (; i < j && !mismatch; i++, j--)
             {
-                flag = number.m_Number[i] != number.m_Number[j];
+                mismatch = number.m_Number[i] != number.m_Number[j];
             }
-            return !flag;
+            return !mismatch;
         }
 
         public static StdBigNumber Reverse(StdBigNumber number)

@@ -37,18 +37,18 @@ public class AnimalObject
             bigTimes += Singleton<PlayerDataSystem>.Instance.AllAwardTimes - 1;
 
 
-        int seedValue2 = 2 + Singleton<PlayerDataSystem>.Instance.StaticSeedPer;
-        StdBigNumber multipleValue2 = Singleton<PlayerDataSystem>.Instance.Seed * seedValue2 / 100;
+        int seedPercent = 2 + Singleton<PlayerDataSystem>.Instance.StaticSeedPer;
+        StdBigNumber seedBonus = Singleton<PlayerDataSystem>.Instance.Seed * seedPercent / 100;
 
         if (Singleton<PlayerDataSystem>.Instance.Seed == 0)
-            multipleValue2 = 0;
+            seedBonus = 0;
         else
         {
-            if (multipleValue2 <= 0)
-                multipleValue2 = 1;
+            if (seedBonus <= 0)
+                seedBonus = 1;
         }
 
-        bigTimes += multipleValue2;
+        bigTimes += seedBonus;
 
         switch (Singleton<PlayerDataSystem>.Instance.AnimalNowRank(ID))
         {
@@ -71,8 +71,8 @@ public class AnimalObject
         }
 
 
-        TimeSpan backgoundCalc = new TimeSpan(Singleton<PlayerDataSystem>.Instance.CloudEndTime.Ticks - UnbiasedTime.Instance.Now().Ticks);
-        if (backgoundCalc.TotalSeconds > 0)
+        TimeSpan cloudTimeLeft = new TimeSpan(Singleton<PlayerDataSystem>.Instance.CloudEndTime.Ticks - UnbiasedTime.Instance.Now().Ticks);
+        if (cloudTimeLeft.TotalSeconds > 0)
             bigTimes *= 2;
 
         stdBigNumber *= bigTimes;
@@ -82,14 +82,12 @@ public class AnimalObject
 
     public StdBigNumber GetNowSaveEarn()
     {
-        StdBigNumber stdBigNumber = new StdBigNumber(NowSaveEarn);
-        return stdBigNumber;
+        return new StdBigNumber(NowSaveEarn);
     }
 
     public void AddNowSaveEarn(StdBigNumber stdBigNumber)
     {
-        StdBigNumber bigValue = new StdBigNumber(NowSaveEarn);
-        NowSaveEarn = (bigValue + stdBigNumber).ToString();
+        NowSaveEarn = (new StdBigNumber(NowSaveEarn) + stdBigNumber).ToString();
     }
 
     public void NowSaveEarnZero()

@@ -68,16 +68,16 @@ public class ZooGroup : SingletonMono<ZooGroup>
 
     void CheckHave6Open()
     {
-        int nowCloneAnimalName = 0;
+        int placedAnimalCount = 0;
         for (int i = 0; i < AnimalObjects.Length; i++)
         {
             if (AnimalObjects[i] != null)
-                nowCloneAnimalName += 1;
-            if (nowCloneAnimalName >= 6)
+                placedAnimalCount += 1;
+            if (placedAnimalCount >= 6)
                 break;
         }
 
-        if (nowCloneAnimalName >= 6)
+        if (placedAnimalCount >= 6)
         {
             SingletonMono<GameUIButton>.Instance.ShowCar();
             if (!Singleton<PlayerDataSystem>.Instance.IsOpen6Place)
@@ -105,7 +105,7 @@ public class ZooGroup : SingletonMono<ZooGroup>
     bool IsAllWildRelease()
     {
         int nowHaveAnimal = 0;
-        int isWildRelease = 0;
+        int wildReleaseCount = 0;
         for (int i = 0; i < AnimalContexts.Length; i++)
         {
             if (AnimalContexts[i] == null)
@@ -113,10 +113,10 @@ public class ZooGroup : SingletonMono<ZooGroup>
             nowHaveAnimal += 1;
 
             if (AnimalContexts[i].IsWildRelease)
-                isWildRelease += 1;
+                wildReleaseCount += 1;
         }
 
-        return isWildRelease >= nowHaveAnimal;
+        return wildReleaseCount >= nowHaveAnimal;
     }
 
     public void HideAnimal()
@@ -220,16 +220,16 @@ public class ZooGroup : SingletonMono<ZooGroup>
 
     void CheckHave4Open()
     {
-        int nowCloneAnimalName = 0;
+        int placedAnimalCount = 0;
         for (int i = 0; i < AnimalObjects.Length; i++)
         {
             if (AnimalObjects[i] != null)
-                nowCloneAnimalName += 1;
-            if (nowCloneAnimalName >= 4)
+                placedAnimalCount += 1;
+            if (placedAnimalCount >= 4)
                 break;
         }
 
-        if (nowCloneAnimalName >= 4)
+        if (placedAnimalCount >= 4)
         {
             Singleton<PlayerDataSystem>.Instance.IsOpen4Place = true;
         }
@@ -294,8 +294,7 @@ public class ZooGroup : SingletonMono<ZooGroup>
 
             float cd = SingletonTable<AnimalTable, AnimalData>.Instance.CD(AnimalObjects[i].ID) * Singleton<PlayerDataSystem>.Instance.AllStaticCDTimes * AnimalObjects[i].CDTimes;
             int covertValue = Mathf.FloorToInt(backGameTime / cd);
-            StdBigNumber stdBigNumber = new StdBigNumber(covertValue);
-            AnimalObjects[i].AddNowSaveEarn(AnimalObjects[i].NowEarn() * stdBigNumber);
+            AnimalObjects[i].AddNowSaveEarn(AnimalObjects[i].NowEarn() * new StdBigNumber(covertValue));
         }
     }
 

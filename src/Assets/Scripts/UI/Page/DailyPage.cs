@@ -176,7 +176,7 @@ public class DailyPage : UIPage<DailyPage> {
             }
         }
 
-        string text = string.Empty;
+        string content = string.Empty;
         switch (SingletonTable<DailyTable, DailyData>.Instance.GiftType(id)) {
             case 1:
             case 2:
@@ -185,17 +185,17 @@ public class DailyPage : UIPage<DailyPage> {
             case 6:
             case 7:
             case 8: {
-                text = string.Format(SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<DailyTable, DailyData>.Instance.Name(id)), count.ToString());
+                content = string.Format(SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<DailyTable, DailyData>.Instance.Name(id)), count.ToString());
                 break;
             }
             case 3: {
                 int hours = count / 3600;
-                text = string.Format(SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<DailyTable, DailyData>.Instance.Name(id)), hours.ToString());
+                content = string.Format(SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(SingletonTable<DailyTable, DailyData>.Instance.Name(id)), hours.ToString());
                 break;
             }
         }
 
-        SingletonMono<PopupPageCommon>.Instance.OpenPage(SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(2000045), text, popupPageCommonIconName,  SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(1000011), delegate() {
+        SingletonMono<PopupPageCommon>.Instance.OpenPage(SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(2000045), content, popupPageCommonIconName,  SingletonTable<LocalizationTable, LocalizationData>.Instance.LocalizationText(1000011), delegate() {
             switch (SingletonTable<DailyTable, DailyData>.Instance.GiftType(id)) {
                 case 3: {
                     SingletonMono<PopupPageSkipTime>.Instance.ShowClock();
@@ -212,9 +212,9 @@ public class DailyPage : UIPage<DailyPage> {
     }
 
     private void Get3SameNonRepeatPuzzle (int count) {
-        int i = SingletonTable<AnimalTable, AnimalData>.Instance.ListID[ Random.Range(0, SingletonTable<AnimalTable, AnimalData>.Instance.ListID.Count) ];
+        int animalId = SingletonTable<AnimalTable, AnimalData>.Instance.ListID[ Random.Range(0, SingletonTable<AnimalTable, AnimalData>.Instance.ListID.Count) ];
         for (int j = 0; j < count; j++) {
-            Singleton<PlayerDataSystem>.Instance.AddPuzzle(PuzzleSystem.PuzzleLotteryNoReapeatReturn(i), false);
+            Singleton<PlayerDataSystem>.Instance.AddPuzzle(PuzzleSystem.PuzzleLotteryNoReapeatReturn(animalId), false);
         }
     }
 }
