@@ -16,12 +16,12 @@ namespace UnityEngine
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.txt");
         internal static void Reload() => values = null;
 
-        static Dictionary<string, (char, string)> Values
+        static Dictionary<string, (char type, string value)> Values
         {
             get
             {
                 if (values != null) return values;
-                values = new Dictionary<string, (char, string)>();
+                values = new Dictionary<string, (char type, string value)>();
                 if (File.Exists(FilePath))
                     foreach (string line in File.ReadAllLines(FilePath))
                     {
@@ -54,7 +54,7 @@ namespace UnityEngine
         }
 
         static void Set(string key, char type, string value) { Values[key] = (type, value); Save(); }
-        static string Get(string key, char type) => Values.TryGetValue(key, out var v) && v.Item1 == type ? v.Item2 : null;
+        static string Get(string key, char type) => Values.TryGetValue(key, out var v) && v.type == type ? v.value : null;
 
         public static void SetInt(string key, int value) => Set(key, 'i', value.ToString(CultureInfo.InvariantCulture));
         public static void SetString(string key, string value) => Set(key, 's', value ?? "");

@@ -1,7 +1,5 @@
 using System.IO;
-using System.Linq;
 using BigNumber;
-using Firebase.Analytics;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;

@@ -9,7 +9,7 @@ using UnityEngine;
 using Xunit;
 
 // Bullhorn, monkey, offline earnings, options, rate, tree and leaf, share, test mode, analytics, the cursor trail.
-public class SmallJobsTests
+public class SideFeatureTests
 {
     static AudioSource Audio(string name)
     {
