@@ -151,9 +151,9 @@ public class AlbumPage : UIPage<AlbumPage> {
     }
 
     private void ClonePuzzleElement (int id) {
-        GameObject gameObject = Instantiate(PrefabPuzzleElement);
-        gameObject.transform.SetParent(RectTransformPuzzleGroupContent, false);
-        gameObject.GetComponent<PuzzleElement>().SetData(id, string.Empty);
-        SaveClonePuzzle.Add(gameObject);
+        GameObject goClone = Instantiate(PrefabPuzzleElement);
+        goClone.transform.SetParent(RectTransformPuzzleGroupContent, false);
+        goClone.GetComponent<PuzzleElement>().SetData(id, string.Empty);
+        SaveClonePuzzle.Add(goClone);
     }
 }

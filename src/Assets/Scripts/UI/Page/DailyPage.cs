@@ -102,10 +102,10 @@ public class DailyPage : UIPage<DailyPage> {
     }
 
     private void CloneDailyElement (int id) {
-        GameObject gameObject = Instantiate(PrefabDailyElement);
-        gameObject.transform.SetParent(RectTransformDailyGroup, false);
-        gameObject.GetComponent<DailyElement>().SetData(id);
-        ListCloneElement.Add(gameObject);
+        GameObject goClone = Instantiate(PrefabDailyElement);
+        goClone.transform.SetParent(RectTransformDailyGroup, false);
+        goClone.GetComponent<DailyElement>().SetData(id);
+        ListCloneElement.Add(goClone);
     }
 
     private void ClearPage () {

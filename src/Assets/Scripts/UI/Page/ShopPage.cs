@@ -122,10 +122,10 @@ public class ShopPage : UIPage<ShopPage>
             {
                 continue;
             }
-            GameObject gameObject = Instantiate(AssetBundleManager.Prefab("ShopMoneyElement"));
-            gameObject.transform.SetParent(RectTransformMoneyGroup, false);
-            gameObject.GetComponent<ShopMoneyElement>().SetData(id);
-            ListCloneMoney.Add(gameObject);
+            GameObject goClone = Instantiate(AssetBundleManager.Prefab("ShopMoneyElement"));
+            goClone.transform.SetParent(RectTransformMoneyGroup, false);
+            goClone.GetComponent<ShopMoneyElement>().SetData(id);
+            ListCloneMoney.Add(goClone);
         }
     }
 
@@ -145,10 +145,10 @@ public class ShopPage : UIPage<ShopPage>
             {
                 continue;
             }
-            GameObject gameObject = Instantiate(AssetBundleManager.Prefab("ShopSeedElement"));
-            gameObject.transform.SetParent(RectTransformSeedGroup, false);
-            gameObject.GetComponent<ShopSeedElement>().SetData(id);
-            ListCloneSeed.Add(gameObject);
+            GameObject goClone = Instantiate(AssetBundleManager.Prefab("ShopSeedElement"));
+            goClone.transform.SetParent(RectTransformSeedGroup, false);
+            goClone.GetComponent<ShopSeedElement>().SetData(id);
+            ListCloneSeed.Add(goClone);
         }
     }
 
@@ -157,10 +157,10 @@ public class ShopPage : UIPage<ShopPage>
         ClearClone(ListCloneDaimond);
         for (int n = 0; n < SingletonTable<ShopDaimondTable, ShopDaimondData>.Instance.ListID.Count; n++)
         {
-            GameObject gameObject = Instantiate(AssetBundleManager.Prefab("ShopDaimondElement"));
-            gameObject.transform.SetParent(RectTransformDaimondGroup, false);
-            gameObject.GetComponent<ShopDaimondElement>().SetData(SingletonTable<ShopDaimondTable, ShopDaimondData>.Instance.ListID[n]);
-            ListCloneDaimond.Add(gameObject);
+            GameObject goClone = Instantiate(AssetBundleManager.Prefab("ShopDaimondElement"));
+            goClone.transform.SetParent(RectTransformDaimondGroup, false);
+            goClone.GetComponent<ShopDaimondElement>().SetData(SingletonTable<ShopDaimondTable, ShopDaimondData>.Instance.ListID[n]);
+            ListCloneDaimond.Add(goClone);
         }
     }
 
